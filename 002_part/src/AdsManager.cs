@@ -299,6 +299,7 @@ public class AdsManager : Singleton<AdsManager>
 
     public void ShowCrossPromotionAd()
     {
+        CrossPromotionAd.SetActive(true);
     }
 
     /// <summary>

@@ -158,6 +158,8 @@ public class GUIManager : Singleton<GUIManager>
             {
                 FlyInTween();
             }
+
+            Singleton<InputManager>.Instance.Init();
         }
     }
 
@@ -245,7 +247,7 @@ public class GUIManager : Singleton<GUIManager>
             m_DiamondsCheatClickCount++;
             if (m_DiamondsCheatClickCount > 10)
             {
-                Singleton<DataManager>.Instance.AddDiamonds(500, createAnim:false, saveData:true);
+                Singleton<DataManager>.Instance.AddDiamonds(500, false, true);
                 m_DiamondsCheatClickCount = 0;
 
                 Singleton<DataManager>.Instance.SaveGiftTime(Gift.GiftTime.AddMinutes(-60));
@@ -269,7 +271,7 @@ public class GUIManager : Singleton<GUIManager>
         if (diamondsNow >= i_DiamondsValue)
         {
             m_PrevDiamondsContinueValue = i_DiamondsValue;
-            Singleton<DataManager>.Instance.AddDiamonds(-i_DiamondsValue, createAnim:false, saveData:true);
+            Singleton<DataManager>.Instance.AddDiamonds(-i_DiamondsValue, false, true);
             Singleton<GameManager>.Instance.ContinueGame();
 
             string strDimension = string.Format("DiamondsLeft: {0} Cost: {1} Strikes: {2} BestStrikes: {3}",
@@ -307,7 +309,7 @@ public class GUIManager : Singleton<GUIManager>
         if (diamondsNow >= i_DiamondsValue)
         {
             m_PrevDiamondsContinueValue = i_DiamondsValue;
-            Singleton<DataManager>.Instance.AddDiamonds(-i_DiamondsValue, createAnim:false, saveData:true);
+            Singleton<DataManager>.Instance.AddDiamonds(-i_DiamondsValue, false, true);
 
             string strDimension = string.Format("DiamondsLeft: {0} Cost: {1} Strikes: {2} BestStrikes: {3}",
                                                 Singleton<DataManager>.Instance.Diamonds,

@@ -108,25 +108,25 @@ public class IAPManager : Singleton<IAPManager>
     void onPurchased150Diamonds(Product i_Product)
     {
         Debug.LogError("onPurchase150Diamonds");
-        Singleton<DataManager>.Instance.AddDiamonds(150, createAnim: false, saveData: true);
+        Singleton<DataManager>.Instance.AddDiamonds(150, false, true);
     }
 
     void onPurchased350Diamonds(Product i_Product)
     {
         Debug.LogError("onPurchase350Diamonds");
-        Singleton<DataManager>.Instance.AddDiamonds(350, createAnim: false, saveData: true);
+        Singleton<DataManager>.Instance.AddDiamonds(350, false, true);
     }
 
     void onPurchased500Diamonds(Product i_Product)
     {
         Debug.LogError("onPurchased500Diamonds");
-        Singleton<DataManager>.Instance.AddDiamonds(500, createAnim:false, saveData:true);
+        Singleton<DataManager>.Instance.AddDiamonds(500, false, true);
     }
 
     void onPurchased750Diamonds(Product i_Product)
     {
         Debug.LogError("onPurchase750Diamonds");
-        Singleton<DataManager>.Instance.AddDiamonds(750, createAnim: false, saveData: true);
+        Singleton<DataManager>.Instance.AddDiamonds(750, false, true);
     }
 
     void onPurchasedUnlockAll(Product i_Product)

@@ -84,7 +84,7 @@ public class InputManager : Singleton<InputManager>
         // -1 marks release; the next PowerAndAimInput or DrawInput pass fires the shot and counts
         // back up to 0, which Update treats as idle.
         m_TouchDownCounter = -1;
-        PowerAndAimInput();
+        Update();
     }
 
     public void Update()
@@ -185,6 +185,7 @@ public class InputManager : Singleton<InputManager>
             if (m_CanDraw)
                 DrawInputPlayBall();
             m_CanDraw = true;
+            m_TouchDownCounter++;
         }
         else if (m_CanDraw)
         {
