@@ -26,11 +26,44 @@ public static class GameScene
     public static void Build()
     {
         List<GameObject> roots = new List<GameObject>();
-        createAssets();
+        // Assets outlive scene loads, as project assets do.
+        if (s_AvatarList == null)
+        {
+            createAssets();
+        }
 
+        // The managers that live for the whole run are built with the first load only; a restart
+        // keeps them.
+        if (Singleton<DataManager>.Instance == null)
+        {
+            buildPersistentManagers(roots);
+        }
+
+        Camera camera = buildCamera();
+        GameManager gameManager = buildLanes(roots);
+        InputManager input = Add<InputManager>("InputManager");
+        input.m_forceMultiplier = 12f;
+        input.m_maxForce = 60f;
+        input.m_MinForce = 25f;
+        input.m_curveForceMultiplier = 3f;
+        input.m_curveMaxForce = 12f;
+        input.DistanceToCountAsInputDrag = 0.5f;
+        input.DistanceToAnotherDrawPosition = 0.3f;
+        input.m_drawForceMultiplier = 8f;
+        input.m_drawCurveMultiplier = 0.1f;
+
+        buildCanvas(gameManager, input, roots);
+
+        roots.Add(camera.gameObject);
+        roots.Add(input.gameObject);
+        FillBlanks(roots);
+    }
+
+    private static void buildPersistentManagers(List<GameObject> i_Roots)
+    {
         DataManager dataManager = Add<DataManager>("DataManager");
         dataManager.IsPersistent = true;
-        roots.Add(dataManager.gameObject);
+        i_Roots.Add(dataManager.gameObject);
 
         SoundManager soundManager = Add<SoundManager>("SoundManager");
         soundManager.IsPersistent = true;
@@ -41,7 +74,7 @@ public static class GameScene
         soundManager.DiamondPickupSFX = clip("Diamond pickup");
         soundManager.UIClickSFX = clip("Click");
         soundManager.HighScoreSFX = clip("High score");
-        roots.Add(soundManager.gameObject);
+        i_Roots.Add(soundManager.gameObject);
 
         RemoteSettingsManager remoteSettings = Add<RemoteSettingsManager>("RemoteSettingsManager");
         remoteSettings.IsPersistent = true;
@@ -64,33 +97,15 @@ public static class GameScene
         ads.UnityRewardPlaceIDAndroid = "rewardedVideo";
         ads.CrossPromotionAd = Make("CrossPromotionAd", adsObject.transform);
         ads.CrossPromotionAd.SetActive(false);
-        roots.Add(adsObject);
+        i_Roots.Add(adsObject);
 
         IAPManager iap = Add<IAPManager>("IAPManager");
         iap.IsPersistent = true;
         NotificationPocketPins notifications = Add<NotificationPocketPins>("NotificationPocketPins");
         notifications.IsPersistent = true;
-
-        Camera camera = buildCamera();
-        GameManager gameManager = buildLanes(roots);
-        InputManager input = Add<InputManager>("InputManager");
-        input.m_forceMultiplier = 12f;
-        input.m_maxForce = 60f;
-        input.m_MinForce = 25f;
-        input.m_curveForceMultiplier = 3f;
-        input.m_curveMaxForce = 12f;
-        input.DistanceToCountAsInputDrag = 0.5f;
-        input.DistanceToAnotherDrawPosition = 0.3f;
-        input.m_drawForceMultiplier = 8f;
-        input.m_drawCurveMultiplier = 0.1f;
-
-        buildCanvas(gameManager, input, roots);
-
-        foreach (GameObject root in new[] { remoteSettings.gameObject, iap.gameObject, notifications.gameObject, camera.gameObject, input.gameObject })
-        {
-            roots.Add(root);
-        }
-        FillBlanks(roots);
+        i_Roots.Add(remoteSettings.gameObject);
+        i_Roots.Add(iap.gameObject);
+        i_Roots.Add(notifications.gameObject);
     }
 
     private static AudioClip clip(string i_Name)
