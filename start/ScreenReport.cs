@@ -39,6 +39,14 @@ public static class ScreenReport
                     report.AppendLine(string.Format("  {0}: {1}", text.name, text.text));
                 }
             }
+            TutorialManager tutorial = screen.GetComponent<TutorialManager>();
+            if (tutorial != null)
+            {
+                Transform stage1 = Singleton<TrajectoryDesigner>.Instance.DotsTutorialParentStage1, stage2 = Singleton<TrajectoryDesigner>.Instance.DotsTutorialParentStage2;
+                GameObject[] hints = { tutorial.SwipeHand1, tutorial.Stripes1Mask.transform.parent.gameObject, tutorial.SwipeHand2,
+                    tutorial.Stripes2Mask.transform.parent.gameObject, stage1.gameObject, stage2.gameObject };
+                report.AppendLine("  stage " + tutorial.TutorialStage + ", hints: " + string.Join(" ", hints.Where(h => h.activeInHierarchy).Select(h => h.name)));
+            }
             foreach (Button button in screen.GetComponentsInChildren<Button>())
             {
                 if (button.enabled && button.interactable && button.GetComponent<PlayButtonSound>() != null)
