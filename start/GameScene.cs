@@ -318,6 +318,7 @@ public static class GameScene
         gameCenter.gameObject.AddComponent<PlatformEnabler>().IOS = true;
         Avatar profile = Button("ProfileAvatar", socialUI.transform).gameObject.AddComponent<Avatar>();
         profile.AvatarImage = s_AvatarImage;
+        profile.AvatarImageUI = profile.GetComponent<Image>();
         profile.UpdateImage = true;
         profile.GetComponent<Button>().onClick.AddListener(() => gui.ShowScreen(screens.LeaderBoard));
         UI("HandPoint", profile.transform).AddComponent<HandPointTween>().DestRotation = new Vector3(0f, 0f, 30f);
@@ -453,10 +454,11 @@ public static class GameScene
             UI("RewardVideoIcon", button.transform, typeof(Image)).GetComponent<Image>().enabled = i >= 2;
             Avatar avatar = button.gameObject.AddComponent<Avatar>();
             avatar.AvatarImage = s_AvatarImage;
+            avatar.AvatarImageUI = button.GetComponent<Image>();
             button.gameObject.AddComponent<AvatarSelector>();
             if (i < 2)
             {
-                button.onClick.AddListener(avatar.SetAvatarToCurrentImage);
+                button.onClick.AddPersistentListener(avatar.SetAvatarToCurrentImage);
             }
         }
         avatars.AvatarGameObjectToClone = avatars.transform.GetChild(0).gameObject;
@@ -484,7 +486,9 @@ public static class GameScene
         Button("Resume", screens.Pause.transform, () => close(screens.Pause));
         screens.SocialLogin = screen("SocialLogin", root, true);
         Button("LoginFacebook", screens.SocialLogin.transform, () => { close(screens.SocialLogin); facebook.Login(); });
-        Button("LoginGooglePlay", screens.SocialLogin.transform, () => { close(screens.SocialLogin); googlePlay.Login(); });
+        // The platform's own sign-in: Game Center on iPhone (its button hides itself), Google Play on Android.
+        SocialLoginButton platformLogin = Application.platform == RuntimePlatform.IPhonePlayer ? gameCenter : googlePlay;
+        Button(platformLogin == gameCenter ? "LoginGameCenter" : "LoginGooglePlay", screens.SocialLogin.transform, () => { close(screens.SocialLogin); platformLogin.Login(); });
         Button("LoginLater", screens.SocialLogin.transform, () => close(screens.SocialLogin));
         screens.RateUs = screen("RateUs", root, true);
         RateUs rateUs = screens.RateUs.AddComponent<RateUs>();

@@ -195,6 +195,14 @@ public static class Program
     private static string call(string i_Name, string i_Method, string i_Argument)
     {
         GameObject target = Find(i_Name);
+        MethodInfo staticMethod = typeof(GameManager).Assembly.GetType(i_Name)?.GetMethod(i_Method, BindingFlags.Static | BindingFlags.Public);
+        if (target == null && staticMethod != null && staticMethod.GetParameters().Length == (i_Argument == null ? 0 : 1))
+        {
+            // A static class of the game (e.g. LoginHandler LogOut), as code the scene runs would call it.
+            object result = staticMethod.Invoke(null, staticMethod.GetParameters().Select(p => convert(i_Argument, p.ParameterType)).ToArray());
+            Engine.Frame();
+            return result != null ? result + Environment.NewLine : string.Empty;
+        }
         if (target == null)
         {
             return "No object named " + i_Name + Environment.NewLine;

@@ -39,6 +39,15 @@ public static class ScreenReport
                     report.AppendLine(string.Format("  {0}: {1}", text.name, text.text));
                 }
             }
+            foreach (Image image in screen.GetComponentsInChildren<Image>())
+            {
+                if (image.sprite != null && (image.name == "ProfileImage" || image.GetComponent<Avatar>() != null && image.GetComponent<AvatarSelector>() == null))
+                {
+                    Outline outline = image.transform.parent.GetComponent<Outline>();
+                    report.AppendLine(string.Format("  {0}: picture {1}{2}", image.transform.parent.name + "/" + image.name, image.sprite.name == string.Empty ? "(photo)" : image.sprite.name,
+                        outline != null && outline.enabled ? " (outlined row)" : string.Empty));
+                }
+            }
             foreach (Button button in screen.GetComponentsInChildren<Button>())
             {
                 if (button.enabled && button.interactable && button.GetComponent<PlayButtonSound>() != null)

@@ -34,6 +34,7 @@ public class AvatarList : ScriptableObject
         {
             Debug.LogErrorFormat("Loading sprite: {0}", l_AvatarSpriteSelect);
             AvatarImageCurrent.Sprite = l_AvatarSpriteSelect;
+            AvatarImageCurrent.OnImageChanged.InvokeSafe();
         }
     }
 }

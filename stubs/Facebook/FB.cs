@@ -75,8 +75,8 @@ namespace Facebook.Unity
         }
 
         /// <summary>
-        /// Answers "/me?fields=..." with the account's name and id, and "/{id}/picture?width=&amp;height=" with a
-        /// blank texture of that size.
+        /// Answers "/me?fields=..." with the account's name and id, and "/{id}/picture?width=&amp;height=" (any user's,
+        /// as the graph serves profile pictures) with a blank texture of that size.
         /// </summary>
         public static void API(string i_Query, HttpMethod i_Method, FacebookDelegate<IGraphResult> i_Callback = null)
         {
@@ -88,7 +88,7 @@ namespace Facebook.Unity
             {
                 l_Result.Error = "Not signed in to Facebook";
             }
-            else if (l_Path[0] != "me" && l_Path[0] != l_Token.UserId)
+            else if (l_Path.Length == 1 && l_Path[0] != "me" && l_Path[0] != l_Token.UserId)
             {
                 l_Result.Error = "Unknown user " + l_Path[0];
             }

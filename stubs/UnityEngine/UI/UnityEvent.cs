@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.Events.UnityEvent family: not the engine, a plain replacement so the scripts run on .NET.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -12,6 +13,7 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         private readonly List<Delegate> m_Listeners = new List<Delegate>();
+        protected readonly List<Delegate> m_PersistentListeners = new List<Delegate>();
 
         protected void AddDelegate(Delegate i_Listener)
         {
@@ -28,7 +30,7 @@ namespace UnityEngine.Events
 
         protected Delegate[] Listeners()
         {
-            return m_Listeners.ToArray();
+            return m_PersistentListeners.Concat(m_Listeners).ToArray();
         }
 
         /// <summary>Removes every listener added from code.</summary>
@@ -44,6 +46,9 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction i_Call) { AddDelegate(i_Call); }
         public void RemoveListener(UnityAction i_Call) { RemoveDelegate(i_Call); }
+
+        /// <summary>Stand-in only: a listener wired in the inspector (the scene's), kept by RemoveListener and RemoveAllListeners.</summary>
+        public void AddPersistentListener(UnityAction i_Call) { m_PersistentListeners.Add(i_Call); }
 
         public void Invoke()
         {
