@@ -407,6 +407,7 @@ public static class GameScene
             Button button = Button(productId, iapPanel);
             IAPButton iapButton = button.gameObject.AddComponent<IAPButton>();
             iapButton.productId = productId;
+            button.onClick.AddListener(() => Singleton<IAPManager>.Instance.SetIsRestore(false));
             iapButton.onPurchaseComplete.AddListener(p => Singleton<IAPManager>.Instance.OnPurchaseComplete(p));
             iapButton.onPurchaseFailed.AddListener((p, r) => Singleton<IAPManager>.Instance.OnPurchaseFailed(p, r));
             if (productId == "no_ads_iap")

@@ -43,10 +43,16 @@ public static class ScreenReport
             {
                 if (button.enabled && button.interactable && button.GetComponent<PlayButtonSound>() != null)
                 {
-                    report.Append("  (" + button.name + ")");
+                    ItemBehaviour tile = button.GetComponent<ItemBehaviour>();
+                    report.Append("  (" + button.name + (tile != null && tile.Selector.enabled ? " selected" : "") + ")");
                 }
             }
             report.AppendLine();
+        }
+
+        if (Singleton<AdsManager>.Instance.CrossPromotionAd.activeSelf)
+        {
+            report.AppendLine("[CrossPromotionAd]");
         }
 
         GameManager game = Singleton<GameManager>.Instance;
@@ -57,6 +63,8 @@ public static class ScreenReport
         Rigidbody ball = lane.BowlingBall.GetComponent<Rigidbody>();
         report.AppendLine(string.Format("Lane {0}: ball at {1} speed {2}", lane.name, vector(lane.BowlingBall.transform.position),
             ball.velocity.magnitude.ToString("0.00", CultureInfo.InvariantCulture)));
+        report.AppendLine(string.Format("  look: ball {0}, lane {1}, pins {2}, dots #{3}", shown(lane.BowlingBall.transform), shown(lane.transform.Find("Lanes")),
+            lane.PinPool != null ? shown(lane.PinPool.Pins[0].transform) : "-", ColorUtility.ToHtmlStringRGBA(Singleton<TrajectoryDesigner>.Instance.Dots[0].GetComponent<MeshRenderer>().material.color)));
         if (lane.PinPool != null)
         {
             Pin[] pins = lane.PinPool.Pins.Where(p => p.gameObject.activeInHierarchy).ToArray();
@@ -71,6 +79,11 @@ public static class ScreenReport
             report.AppendLine("  aim dots: " + string.Join(" ", dots.Dots.Where(d => d.gameObject.activeInHierarchy).Select(d => vector(d.position))));
         }
         return report.ToString();
+    }
+
+    private static string shown(Transform i_Parent)
+    {
+        return string.Join("+", i_Parent.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name));
     }
 
     private static string vector(Vector3 i_Value)

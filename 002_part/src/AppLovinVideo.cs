@@ -44,7 +44,7 @@ public class AppLovinVideo : MonoBehaviour
 			{
 				// Music is muted only when a video is actually about to show; nothing here
 				// restores it.
-				Singleton<SoundManager>.Instance.SetMusicMute(true);
+				Singleton<SoundManager>.Instance.SetMusicMute(true, false);
 
 				// The callback is handed to the listener before showing, so the reward can reach
 				// it when the video ends.

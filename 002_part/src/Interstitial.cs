@@ -139,7 +139,7 @@ public class Interstitial
 
 	public void HandleOnInterstitialOpened(object sender, EventArgs args)
 	{
-		Singleton<SoundManager>.Instance.SetMusicMute(true);
+		Singleton<SoundManager>.Instance.SetMusicMute(true, false);
 
 		UnityEngine.Debug.LogError(String.Format("Interstitial opened event received - {0}", MediationAdapterClassName));
 

@@ -61,7 +61,7 @@ public class UnityVideo
 				}
 				else
 				{
-					Singleton<SoundManager>.Instance.SetMusicMute(true);
+					Singleton<SoundManager>.Instance.SetMusicMute(true, false);
 
 					Debug.LogError("Showing UnityAds Reward Video");
 
