@@ -177,7 +177,8 @@ public static class GameScene
         LevelManager levelManager = Add<LevelManager>("LevelManager");
         gameManager.LevelManager = levelManager;
         Levels.Build(levelManager);
-        i_Roots.Add(levelManager.gameObject);
+        // A level's unset spots mean "not used": only the manager's own fields get blanks.
+        FillBlanks(levelManager);
 
         LanesManager lanes = Add<LanesManager>("LanesManager");
         i_Roots.Add(lanes.gameObject);
@@ -209,7 +210,8 @@ public static class GameScene
         GameObject screenObject = UI(i_Name, i_Canvas);
         if (i_Popup)
         {
-            screenObject.AddComponent<TweenGrowShrink>();
+            // Its fades drive the popup's own group (left unset, the blanks would give it a child's).
+            screenObject.AddComponent<TweenGrowShrink>().CanvasGroup = screenObject.AddComponent<CanvasGroup>();
         }
         screenObject.SetActive(false);
         return screenObject;
@@ -265,7 +267,10 @@ public static class GameScene
         undo.GetComponent<Button>().onClick.AddListener(undo.UndoShot);
         Button cameraSwitch = Button("CameraSwitchButton", screens.HUD.transform, () => Singleton<CameraManager>.Instance.SwitchCamera());
         gui.CameraSwitchButton = cameraSwitch.GetComponent<Image>();
-        Button("PauseButton", screens.HUD.transform, () => gui.ShowPauseScreen());
+        PositionByAspectRatio pausePosition = Button("PauseButton", screens.HUD.transform, () => gui.ShowPauseScreen()).gameObject.AddComponent<PositionByAspectRatio>();
+        pausePosition.RectTransform = (RectTransform)pausePosition.transform;
+        pausePosition.Axis = eAxis.Vertical;
+        pausePosition.MinMaxValueByAspectRatio = new Vector2(-180f, -120f);
 
         // Tutorial
         TutorialManager tutorial = UI("Tutorial", root).AddComponent<TutorialManager>();
@@ -281,6 +286,7 @@ public static class GameScene
         screens.Welcome = UI("Welcome", root);
         Transform welcome = screens.Welcome.transform;
         gui.Title = Label("Title", welcome, "Bowling");
+        gui.Title.gameObject.AddComponent<ScaleByAspectRatio>().MinMaxValueByAspectRatio = new Vector2(0.8f, 1.2f);
         gui.SubTitle = Label("SubTitle", welcome, "Tap to play");
         UI("SubTitlePulse", gui.SubTitle.transform).AddComponent<Pulse>();
         gui.Rank = UI("Rank", welcome);
@@ -440,6 +446,8 @@ public static class GameScene
             row.BestStrikes = Label("BestStrikes", row.transform);
             row.ProfileImage = UI("ProfileImage", row.transform, typeof(Image)).GetComponent<Image>();
             row.Outline = row.gameObject.AddComponent<Outline>();
+            row.Outline.effectColor = Color.red;
+            row.gameObject.AddComponent<TweenHUE>().Outline = row.Outline;
             leaderboard.Items[i] = row;
         }
         Avatars avatars = UI("Avatars", board).AddComponent<Avatars>();

@@ -135,6 +135,7 @@ public static class Lanes
         {
             bolding.Renderers[i] = Make("Dot" + (i + 1), parent.transform, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
             bolding.Renderers[i].transform.localPosition = new Vector3(i_Bend * i * i / 6f, 0.02f, 1.5f * (i + 1));
+            bolding.Renderers[i].material.color = new Color(1f, 1f, 1f, 0.3f);
         }
         parent.SetActive(false);
         return parent.transform;

@@ -118,6 +118,12 @@ public static class Program
 
     private static void press(float i_X, float i_Y)
     {
+        // The trajectory prototypes read a press in FixedUpdate: it lands on a frame with a fixed step.
+        float next = Time.time + 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
+        if (SceneManager.GetActiveScene().name == PrototypeScene.k_Name && Mathf.Floor(next / Time.fixedDeltaTime + 0.05f) == Mathf.Floor(Time.time / Time.fixedDeltaTime + 0.05f))
+        {
+            Engine.Frame();
+        }
         Input.SetMousePosition(new Vector3(i_X, i_Y, 0f));
         Input.PressMouse(0);
         foreach (TouchSurface surface in UnityEngine.Object.FindObjectsOfType<TouchSurface>())
@@ -201,14 +207,27 @@ public static class Program
         }
         foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
         {
+            // Two words go to a method of two parameters (GameManager.Remember KEY VALUE) if there is one.
+            string[] words = i_Argument == null ? new string[0] : i_Argument.Split(' ', 2);
             MethodInfo method = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(m => m.Name == i_Method && m.GetParameters().Length == (i_Argument == null ? 0 : 1)
-                    || m.Name == i_Method && i_Argument == null && m.GetParameters().All(p => p.IsOptional));
+                .Where(m => m.Name == i_Method).OrderByDescending(m => m.GetParameters().Length)
+                .FirstOrDefault(m => m.GetParameters().Length == (i_Argument == null ? 0 : 1) || m.GetParameters().Length == 2 && words.Length == 2
+                    || i_Argument == null && m.GetParameters().All(p => p.IsOptional));
             if (method != null)
             {
-                object[] arguments = method.GetParameters().Select(p => i_Argument == null ? p.DefaultValue : convert(i_Argument, p.ParameterType)).ToArray();
+                // A generic method takes the typed text as it is: a string.
+                if (method.IsGenericMethodDefinition)
+                {
+                    method = method.MakeGenericMethod(method.GetGenericArguments().Select(t => typeof(string)).ToArray());
+                }
+                string[] values = method.GetParameters().Length == 2 ? words : new[] { i_Argument };
+                object[] arguments = method.GetParameters().Select((p, i) => i_Argument == null ? p.DefaultValue : convert(values[i], p.ParameterType)).ToArray();
                 object result = method.Invoke(script, arguments);
                 Engine.Frame();
+                if (result is System.Collections.IEnumerable items && !(result is string))
+                {
+                    result = string.Join(" ", items.Cast<object>());
+                }
                 return result != null ? result + Environment.NewLine : string.Empty;
             }
         }

@@ -41,6 +41,11 @@ public static class PrototypeScene
         GameObject ghost = Make("Ghost", null, typeof(Rigidbody), typeof(SphereCollider));
         ghost.transform.position = new Vector3(i_X, 0.5f, 0f);
         ghost.GetComponent<SphereCollider>().isTrigger = true;
-        return ghost.GetComponent<Rigidbody>();
+        // A trigger would fall through the floor: the ghost glides at the ball's height, slowed as the ball is.
+        Rigidbody body = ghost.GetComponent<Rigidbody>();
+        body.useGravity = false;
+        body.mass = 2f;
+        body.drag = 0.5f;
+        return body;
     }
 }

@@ -18,7 +18,9 @@ public static class ScreenReport
         {
             foreach (LineRenderer line in Object.FindObjectsOfType<LineRenderer>())
             {
-                report.AppendLine(string.Format("{0}: line of {1} points, ball at {2}", line.name, line.positionCount, vector(line.transform.position)));
+                Vector3[] points = Enumerable.Range(0, line.positionCount).Select(line.GetPosition).ToArray();
+                string ends = points.Length > 0 ? " from " + vector(points[0]) + " farthest " + vector(points.OrderBy(p => p.z).Last()) : string.Empty;
+                report.AppendLine(string.Format("{0}: line of {1} points{2}, ball at {3}", line.name, line.positionCount, ends, vector(line.transform.position)));
             }
             return report.ToString();
         }
@@ -49,6 +51,7 @@ public static class ScreenReport
             report.AppendLine();
         }
 
+        report.Append(EffectsReport.Describe(canvas));
         GameManager game = Singleton<GameManager>.Instance;
         DataManager data = Singleton<DataManager>.Instance;
         report.AppendLine(string.Format("State: {0}  Input: {1}  Strikes: {2}  Best: {3}  Diamonds: {4} (this round {5})",
