@@ -348,9 +348,10 @@ public static class GameScene
         GameOverContinue countdown = screens.GameOverContinue.AddComponent<GameOverContinue>();
         countdown.CountDownText = Label("CountDownText", overContinue);
         countdown.TimerStartValue = 5;
-        Button("ContinueWithDiamonds", overContinue).gameObject.AddComponent<IsDiamondsAvailable>();
+        // A paid continue or skip closes the screen (and its countdown), as the video's callback does.
+        Button("ContinueWithDiamonds", overContinue, () => close(screens.GameOverContinue)).gameObject.AddComponent<IsDiamondsAvailable>();
         Button("ContinueWithVideo", overContinue).gameObject.AddComponent<IsVideoAvailable>();
-        Button("SkipLevelWithDiamonds", overContinue).gameObject.AddComponent<IsDiamondsAvailable>().IsSkipLevel = true;
+        Button("SkipLevelWithDiamonds", overContinue, () => close(screens.GameOverContinue)).gameObject.AddComponent<IsDiamondsAvailable>().IsSkipLevel = true;
         Button("SkipLevelWithVideo", overContinue).gameObject.AddComponent<IsVideoAvailable>().IsSkipLevel = true;
         Button("NoThanks", overContinue, countdown.GameOverNoContinue);
         foreach (IsDiamondsAvailable price in screens.GameOverContinue.GetComponentsInChildren<IsDiamondsAvailable>(true))
@@ -364,8 +365,9 @@ public static class GameScene
         gameOver.CurrentDiamonds = Label("CurrentDiamonds", screens.GameOver.transform);
         gameOver.CurrentStrikes = Label("CurrentStrikes", screens.GameOver.transform);
         gameOver.BestStrikes = Label("BestStrikes", screens.GameOver.transform);
-        gameOver.RestartButton = Button("Restart", screens.GameOver.transform, i_GameManager.RestartGame);
-        countdown.RestartButton = gameOver.RestartButton;
+        Button("Restart", screens.GameOver.transform, i_GameManager.RestartGame);
+        // The HUD's restart is off while these screens show; the game over screen has its own.
+        countdown.RestartButton = gameOver.RestartButton = gui.RestartFlyIn.GetComponent<Button>();
 
         // Settings
         screens.Settings = screen("Settings", root, true);
