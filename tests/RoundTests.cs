@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>A round's end: the miss, the continue screen, continue and skip, and the lane's diamonds.</summary>
 public class RoundTests : GameTest
 {
-    private static readonly string[] k_Straight = { "drag 540 700 540 300", "drag 540 700 540 700", "wait 3" };
+    private static readonly string[] k_Straight = { "drag 540 700 540 300", "drag 540 700 540 700" };
     private static readonly string[] k_Miss = { "drag 540 700 900 600", "drag 540 700 540 700", "wait 2" };
 
     private static Screens screens => Singleton<GUIManager>.Instance.Screens;
@@ -18,7 +18,7 @@ public class RoundTests : GameTest
         return Program.Find(i_Path).GetComponent<Text>().text;
     }
 
-    /// <summary>A player past the tutorial with these diamonds, playing the first lane.</summary>
+    /// <summary>A player past the tutorial with these diamonds, playing the first lane laid out as Row3.</summary>
     private void startPlayer(int i_Diamonds, string i_Remote = null)
     {
         if (i_Remote != null)
@@ -34,6 +34,18 @@ public class RoundTests : GameTest
         Run("wait 2");
         Game.RestartGame();
         Run("wait 0.1", "tap 540 600");
+        // A row of three pins: a straight ball knocks the middle one only and collects two diamonds.
+        Game.LevelManager.Randomize(Game.CurrentGame, 0, Program.Find("Row3").GetComponent<Level>());
+    }
+
+    /// <summary>Plays a straight ball and runs the game until its roll has ended on the continue screen.</summary>
+    private void playStraight()
+    {
+        Run(k_Straight);
+        for (int i = 0; i < 150 && !screens.GameOverContinue.activeSelf; i++)
+        {
+            Run("wait 0.1");
+        }
     }
 
     /// <summary>Runs the commands and returns what the game printed meanwhile.</summary>
@@ -57,7 +69,7 @@ public class RoundTests : GameTest
     public void AMissCountsDownFromFiveThenShowsTheGameOverAndRestartReloads()
     {
         startPlayer(0);
-        Run(k_Straight);
+        playStraight();
         Assert.True(screens.GameOverContinue.activeSelf);
         Assert.Equal("5", text("CountDownText"));
         Run("wait 5");
@@ -85,7 +97,7 @@ public class RoundTests : GameTest
     public void ContinuingCostsFiveTenFifteenOrAVideoAndPinsDownStayDown()
     {
         startPlayer(100);
-        Run(k_Straight);
+        playStraight();
         int pinsDown = Game.CurrentGame.PinPool.Pins.Count(p => p.IsDown);
         Assert.True(pinsDown > 0);
         foreach (int price in new[] { 5, 10, 15, 15 })
@@ -128,7 +140,7 @@ public class RoundTests : GameTest
     public void SkippingWithDiamondsOrAVideoMovesToANewLevel()
     {
         startPlayer(10);
-        Run(k_Straight);
+        playStraight();
         Game.GameA.PinPool.Pins[0].transform.position += Vector3.down * 100f;
         int diamonds = Data.Diamonds;
         Run("click SkipLevelWithDiamonds", "wait 3");

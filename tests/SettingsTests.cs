@@ -28,7 +28,7 @@ public class SettingsTests : GameTest
     /// <summary>A shot aimed off the lane, the game over after the countdown, and a restart.</summary>
     private string MissAndRestart()
     {
-        return Printed("tap 540 600", "drag 540 700 1000 300", "drag 540 700 540 700", "wait 8", "click RestartFlyIn", "wait 1.5");
+        return Printed("tap 540 600", "drag 540 700 1000 300", "drag 540 700 540 700", "wait 8", "click GameOver/Restart", "wait 1.5");
     }
 
     [Fact]

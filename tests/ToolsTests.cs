@@ -90,7 +90,7 @@ public class ToolsTests : GameTest
         {
             Start();
             Data.HasDoneTutorial = true;
-            Run("tap 540 600", "drag 540 700 200 300", "drag 540 700 540 700", "wait 10", "click RestartFlyIn");
+            Run("tap 540 600", "drag 540 700 200 300", "drag 540 700 540 700", "wait 10", "click GameOver/Restart");
         }
         finally
         {
