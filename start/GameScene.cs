@@ -169,10 +169,7 @@ public static class GameScene
         gameManager.GameStrikesInterstitial = -1;
         gameManager.TotalGameRoundsForSocialLogin = 5;
         gameManager.TotalGameRoundsForRateUs = 10;
-        gameManager.GiftTexts = new[] { Label("GiftText", null, string.Empty) };
-        gameManager.GiftTexts[0].gameObject.SetActive(false);
         i_Roots.Add(managerObject);
-        i_Roots.Add(gameManager.GiftTexts[0].gameObject);
 
         LevelManager levelManager = Add<LevelManager>("LevelManager");
         gameManager.LevelManager = levelManager;
@@ -261,6 +258,13 @@ public static class GameScene
         NewHighScore newHighScore = UI("NewHighScore", screens.HUD.transform).AddComponent<NewHighScore>();
         newHighScore.Texts = new[] { Label("NewHighScoreText", newHighScore.transform) };
         newHighScore.Texts[0].gameObject.SetActive(false);
+        // The gift round's banner pulses twice, then hides itself.
+        i_GameManager.GiftTexts = new[] { Label("GiftText", screens.HUD.transform) };
+        Pulse giftPulse = i_GameManager.GiftTexts[0].gameObject.AddComponent<Pulse>();
+        giftPulse.DisableOnCompletion = true;
+        giftPulse.Loops = 2;
+        giftPulse.TimeToMaxSize = 1.5f;
+        i_GameManager.GiftTexts[0].gameObject.SetActive(false);
         UndoFirstShot undo = Button("UndoFirstShot", screens.HUD.transform).gameObject.AddComponent<UndoFirstShot>();
         undo.GetComponent<Button>().onClick.AddListener(undo.UndoShot);
         Button cameraSwitch = Button("CameraSwitchButton", screens.HUD.transform, () => Singleton<CameraManager>.Instance.SwitchCamera());

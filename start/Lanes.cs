@@ -62,6 +62,16 @@ public static class Lanes
 
         game.Diamonds1 = diamonds("Diamond1-", k_Diamonds1, lane);
         game.Diamonds2 = diamonds("Diamond2-", k_Diamonds2, lane);
+        if (!i_HasPins)
+        {
+            // No level lays out the gift lane: its diamonds lie in fixed spots down the middle.
+            for (int i = 0; i < k_Diamonds1 + k_Diamonds2; i++)
+            {
+                Diamond diamond = i < k_Diamonds1 ? game.Diamonds1[i] : game.Diamonds2[i - k_Diamonds1];
+                diamond.transform.localPosition = new Vector3(0f, k_BallRadius, 4f + 3f * i);
+                diamond.gameObject.SetActive(true);
+            }
+        }
         game.Obstacle = obstacle("Obstacle", lane, new Vector3(1f, 0.6f, 0.3f));
         game.MovingObstacle = obstacle("MovingObstacle", lane, new Vector3(0.8f, 0.6f, 0.3f));
         game.HalfCircle = obstacle("HalfCircle", lane, new Vector3(1.5f, 0.4f, 0.3f));

@@ -63,7 +63,7 @@ public static class ScreenReport
             report.AppendLine(string.Format("  pins standing {0} of {1}, down this round {2}/{3}: {4}", pins.Count(p => !p.IsDown), pins.Length,
                 game.PinsDown, lane.PinsNumberToHit, string.Join(" ", pins.Select(p => (p.IsDown ? "x" : "|") + vector(p.transform.position)))));
         }
-        int diamonds = lane.Diamonds1.Concat(lane.Diamonds2).Count(d => d.gameObject.activeInHierarchy);
+        int diamonds = lane.Diamonds1.Concat(lane.Diamonds2).Count(d => d.gameObject.activeInHierarchy && !d.IsCollected);
         report.AppendLine("  diamonds on the lane: " + diamonds);
         TrajectoryDesigner dots = Singleton<TrajectoryDesigner>.Instance;
         if (dots != null && dots.IsEnabled)

@@ -24,6 +24,7 @@ public class Pin : MonoBehaviour
     private Rigidbody m_Rigidbody;
     private bool m_IsKinematicAtStart;
     private Quaternion m_StartRotation;
+    private float m_StartHeight;
     private bool m_IsInitialized;
 
     private bool m_HasSpot;
@@ -47,6 +48,7 @@ public class Pin : MonoBehaviour
         m_Rigidbody = GetComponent<Rigidbody>();
         m_IsKinematicAtStart = m_Rigidbody != null && m_Rigidbody.isKinematic;
         m_StartRotation = transform.localRotation;
+        m_StartHeight = transform.localPosition.y;
     }
 
     /// <summary>Standing again, still, no motion; the level then places it.</summary>
@@ -59,6 +61,7 @@ public class Pin : MonoBehaviour
         m_HasSpot = false;
         m_MotionTime = 0f;
         transform.localRotation = m_StartRotation;
+        transform.localPosition = new Vector3(transform.localPosition.x, m_StartHeight, transform.localPosition.z);
         if (m_Rigidbody != null)
         {
             m_Rigidbody.velocity = Vector3.zero;
