@@ -34,7 +34,8 @@ public static class Levels
         ten.HalfCirclePosition = marker("HalfCircle", ten.transform, new Vector3(0f, 0f, 20f));
         Level rotating = level("RotatingPins", hard, rack(3));
         LevelPin spinner = rotating.PinsTransformPositions[0];
-        spinner.RotatePivot = marker("RotatePivot", spinner.transform, new Vector3(0f, 0f, 0.6f));
+        // The head pin circles in front of the rack, clear of the other pins' spots.
+        spinner.RotatePivot = marker("RotatePivot", spinner.transform, new Vector3(0f, 0f, -0.6f));
         spinner.RotateAxis = Vector3.up;
 
         Transform expert = config("Strikes 10+", root, 10, int.MaxValue);
