@@ -85,6 +85,15 @@ public static class Program
                 case "drag":
                     drag(number(words[1]), number(words[2]), number(words[3]), number(words[4]));
                     return string.Empty;
+                case "press":
+                    press(number(words[1]), number(words[2]));
+                    return string.Empty;
+                case "move":
+                    move(Input.mousePosition.x, Input.mousePosition.y, number(words[1]), number(words[2]));
+                    return string.Empty;
+                case "release":
+                    release();
+                    return string.Empty;
                 case "key":
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
                     Engine.Frame();
@@ -140,13 +149,19 @@ public static class Program
     private static void drag(float i_X1, float i_Y1, float i_X2, float i_Y2)
     {
         press(i_X1, i_Y1);
+        move(i_X1, i_Y1, i_X2, i_Y2);
+        release();
+    }
+
+    /// <summary>Moves the held touch to X2 Y2 over a few frames.</summary>
+    private static void move(float i_X1, float i_Y1, float i_X2, float i_Y2)
+    {
         for (int i = 1; i <= k_DragFrames; i++)
         {
             float t = (float)i / k_DragFrames;
             Input.SetMousePosition(new Vector3(i_X1 + (i_X2 - i_X1) * t, i_Y1 + (i_Y2 - i_Y1) * t, 0f));
             Engine.Frame();
         }
-        release();
     }
 
     /// <summary>Finds a live object by name or by a path of names, active or not.</summary>
