@@ -23,6 +23,12 @@ public static class GameScene
     private static AvatarList s_AvatarList;
     private static AvatarImage s_AvatarImage;
 
+    static GameScene()
+    {
+        // A new launch loads the assets afresh.
+        Engine.ResetStandIns += () => s_AvatarList = null;
+    }
+
     public static void Build()
     {
         List<GameObject> roots = new List<GameObject>();

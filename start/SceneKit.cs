@@ -84,11 +84,6 @@ public static class SceneKit
         {
             foreach (MonoBehaviour script in root.GetComponentsInChildren<MonoBehaviour>(true))
             {
-                // A level's unset spots mean "not used" (no obstacle, a pin that stands still).
-                if (script is Level || script is LevelPin)
-                {
-                    continue;
-                }
                 FillBlanks(script);
             }
         }
