@@ -30,6 +30,7 @@ public static class Program
                 case "--facebook": Environment.SetEnvironmentVariable("BOWLING_FACEBOOK_ACCOUNT", value); i++; break;
                 case "--googleplay": Environment.SetEnvironmentVariable("BOWLING_GOOGLEPLAY_ACCOUNT", value); i++; break;
                 case "--gamecenter": Environment.SetEnvironmentVariable("BOWLING_GAMECENTER_ACCOUNT", value); i++; break;
+                case "--seed": Environment.SetEnvironmentVariable("BOWLING_SEED", value); i++; break;
                 case "--prototypes": scene = PrototypeScene.k_Name; break;
                 default: Console.WriteLine("Unknown option " + i_Args[i]); return 2;
             }
@@ -54,6 +55,10 @@ public static class Program
         StandIn.FacebookAccount = Environment.GetEnvironmentVariable("BOWLING_FACEBOOK_ACCOUNT");
         StandIn.GooglePlayAccount = Environment.GetEnvironmentVariable("BOWLING_GOOGLEPLAY_ACCOUNT");
         StandIn.GameCenterAccount = Environment.GetEnvironmentVariable("BOWLING_GAMECENTER_ACCOUNT");
+        if (int.TryParse(Environment.GetEnvironmentVariable("BOWLING_SEED"), out int seed))
+        {
+            UnityEngine.Random.InitState(seed);
+        }
     }
 
     /// <summary>Registers the scenes and loads one, then runs its first frame.</summary>
