@@ -146,3 +146,59 @@ public class BowlingTests : GameTest
         Assert.Equal(GameInputState.Playing, Game.CurrentInputState);
     }
 }
+
+public class BowlingRuleTests : GameTest
+{
+    [Fact]
+    public void LevelsAreChosenByStrikesWithOneCounterSharedByAllGroups()
+    {
+        Start();
+        LevelManager levels = Game.LevelManager;
+        Game lane = Game.CurrentGame;
+        levels.Randomize(lane, 4);
+        Assert.Contains(lane.PinsNumberToHit, new[] { 3, 6 });
+        levels.Randomize(lane, 7);
+        Assert.Contains(lane.PinsNumberToHit, new[] { 6, 10 });
+        levels.Randomize(lane, 50);
+        Assert.Equal(10, lane.PinsNumberToHit);
+
+        // Each group holds two levels: the shared counter alternates them whichever group asks.
+        levels.ShuffelLevelsList();
+        levels.Randomize(lane, 0);
+        string first = layout(lane);
+        levels.Randomize(lane, 3);
+        levels.Randomize(lane, 0);
+        Assert.Equal(first, layout(lane));
+        levels.Randomize(lane, 0);
+        Assert.NotEqual(first, layout(lane));
+    }
+
+    private static string layout(Game i_Lane)
+    {
+        return string.Join(" ", i_Lane.PinPool.Pins.Where(p => p.gameObject.activeSelf).Select(p => p.transform.localPosition));
+    }
+
+    [Fact]
+    public void TheHitSoundPlaysOnceARoundAndALevelCompletesOnce()
+    {
+        Start();
+        Run("tap 540 600");
+        TextWriter console = Console.Out;
+        StringWriter heard = new StringWriter();
+        Console.SetOut(heard);
+        try
+        {
+            Game.SetPinsDown(1);
+            Game.SetPinsDown(1);
+            Game.SetPinsDown(Game.CurrentGame.PinsNumberToHit);
+            Game.SetPinsDown(1);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Single(heard.ToString().Split(Environment.NewLine), l => l.StartsWith("Sound: Hit"));
+        Assert.Equal(1, Data.CurrentStrikes);
+        Assert.True(Game.IsLevelCompleted);
+    }
+}
