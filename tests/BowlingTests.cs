@@ -9,23 +9,6 @@ public class BowlingTests : GameTest
     private static InputManager Controls => Singleton<InputManager>.Instance;
     private static BowlingBall Ball => Game.CurrentGame.BowlingBall;
 
-    /// <summary>Runs the commands and returns what the game printed meanwhile (sounds, logs).</summary>
-    private string Heard(params string[] i_Commands)
-    {
-        TextWriter console = Console.Out;
-        StringWriter heard = new StringWriter();
-        Console.SetOut(heard);
-        try
-        {
-            Run(i_Commands);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return heard.ToString();
-    }
-
     private static Vector3 LastDot()
     {
         return Singleton<TrajectoryDesigner>.Instance.Dots.Last(d => d.gameObject.activeSelf).position;
@@ -40,7 +23,7 @@ public class BowlingTests : GameTest
         Assert.Equal(0f, Singleton<GUIManager>.Instance.Title.color.a);
         Assert.True(Singleton<GUIManager>.Instance.FlyIn.gameObject.activeSelf);
 
-        string heard = Heard("drag 540 700 540 300", "drag 540 700 580 700", "wait 4");
+        string heard = Printed("drag 540 700 540 300", "drag 540 700 580 700", "wait 4");
         Assert.Contains("Sound: Hit few pins", heard);
         // The ball takes the middle and right pins; the middle one falls on the left one. Each
         // pin counts once.
@@ -183,21 +166,14 @@ public class BowlingRuleTests : GameTest
     {
         Start();
         Run("tap 540 600");
-        TextWriter console = Console.Out;
-        StringWriter heard = new StringWriter();
-        Console.SetOut(heard);
-        try
+        string heard = Printed(() =>
         {
             Game.SetPinsDown(1);
             Game.SetPinsDown(1);
             Game.SetPinsDown(Game.CurrentGame.PinsNumberToHit);
             Game.SetPinsDown(1);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Single(heard.ToString().Split(Environment.NewLine), l => l.StartsWith("Sound: Hit"));
+        });
+        Assert.Single(heard.Split(Environment.NewLine), l => l.StartsWith("Sound: Hit"));
         Assert.Equal(1, Data.CurrentStrikes);
         Assert.True(Game.IsLevelCompleted);
     }

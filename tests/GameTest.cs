@@ -34,6 +34,36 @@ public abstract class GameTest : IDisposable
         return output;
     }
 
+    /// <summary>Runs the action and returns what the game printed meanwhile (sounds, logs).</summary>
+    protected static string Printed(Action i_Action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            i_Action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return printed.ToString();
+    }
+
+    protected string Printed(params string[] i_Commands)
+    {
+        return Printed(() => Run(i_Commands));
+    }
+
+    /// <summary>The remote settings the next start reads.</summary>
+    protected void UseRemoteSettings(string i_Json)
+    {
+        StandIn.RemoteSettingsFile = Path.Combine(m_DataPath, "remote.json");
+        Directory.CreateDirectory(m_DataPath);
+        File.WriteAllText(StandIn.RemoteSettingsFile, i_Json);
+    }
+
     protected static DataManager Data => Singleton<DataManager>.Instance;
     protected static GameManager Game => Singleton<GameManager>.Instance;
 

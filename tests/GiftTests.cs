@@ -12,26 +12,8 @@ public class GiftTests : GameTest
 
     private void startWithRemote(string i_Json)
     {
-        StandIn.RemoteSettingsFile = Path.Combine(m_DataPath, "remote.json");
-        Directory.CreateDirectory(m_DataPath);
-        File.WriteAllText(StandIn.RemoteSettingsFile, i_Json);
+        UseRemoteSettings(i_Json);
         Start();
-    }
-
-    private static string printed(Action i_Action)
-    {
-        TextWriter console = Console.Out;
-        StringWriter writer = new StringWriter();
-        Console.SetOut(writer);
-        try
-        {
-            i_Action();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return writer.ToString();
     }
 
     [Fact]
@@ -94,7 +76,7 @@ public class GiftTests : GameTest
         Start();
         Assert.Matches("^29:5[0-9]$", Gui.Gift.Text.text);
 
-        Assert.Contains("GIFT NOT READY", printed(() => Run("click Gift", "wait 3")));
+        Assert.Contains("GIFT NOT READY", Printed(() => Run("click Gift", "wait 3")));
         Assert.Same(Game.GameA, Game.CurrentGame);
 
         Gui.Gift.GiftTime = DateTime.Now.AddSeconds(-1);

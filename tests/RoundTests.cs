@@ -23,9 +23,7 @@ public class RoundTests : GameTest
     {
         if (i_Remote != null)
         {
-            StandIn.RemoteSettingsFile = Path.Combine(m_DataPath, "remote.json");
-            Directory.CreateDirectory(m_DataPath);
-            File.WriteAllText(StandIn.RemoteSettingsFile, i_Remote);
+            UseRemoteSettings(i_Remote);
         }
         Start();
         Data.HasDoneTutorial = true;
@@ -46,23 +44,6 @@ public class RoundTests : GameTest
         {
             Run("wait 0.1");
         }
-    }
-
-    /// <summary>Runs the commands and returns what the game printed meanwhile.</summary>
-    private string printed(params string[] i_Commands)
-    {
-        TextWriter console = Console.Out;
-        StringWriter writer = new StringWriter();
-        Console.SetOut(writer);
-        try
-        {
-            Run(i_Commands);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return writer.ToString();
     }
 
     [Fact]
@@ -169,7 +150,7 @@ public class RoundTests : GameTest
         two.transform.localPosition = new Vector3(0f, 0.3f, 3f);
         int onLane = Game.CurrentGame.Diamonds1.Count(d => d.gameObject.activeSelf);
         Run("tap 540 600");
-        string output = printed("drag 540 700 540 300", "drag 540 700 540 700", "wait 1.2");
+        string output = Printed("drag 540 700 540 300", "drag 540 700 540 700", "wait 1.2");
         Assert.True(two.IsCollected);
         Assert.Equal(onLane + 2, Data.Diamonds);
         Assert.Equal(onLane + 2, Data.CurrentDiamonds);
@@ -185,12 +166,12 @@ public class RoundTests : GameTest
     {
         startPlayer(0, "{\"IsInterstitialEnabled\": true, \"GameOverRoundsInterstitial\": 2, \"GameStrikesInterstitial\": 2}");
         Run("wait 2");
-        Assert.DoesNotContain("interstitial", printed("call GameManager GameOverNoContinue"));
-        Assert.Contains("Ad: AdMob interstitial", printed("call GameManager GameOverNoContinue"));
+        Assert.DoesNotContain("interstitial", Printed("call GameManager GameOverNoContinue"));
+        Assert.Contains("Ad: AdMob interstitial", Printed("call GameManager GameOverNoContinue"));
 
         Data.CurrentStrikes = 1;
-        Assert.DoesNotContain("interstitial", printed("call GameManager LevelComplete"));
+        Assert.DoesNotContain("interstitial", Printed("call GameManager LevelComplete"));
         Data.CurrentStrikes = 2;
-        Assert.Contains("Ad: AdMob interstitial", printed("call GameManager LevelComplete"));
+        Assert.Contains("Ad: AdMob interstitial", Printed("call GameManager LevelComplete"));
     }
 }

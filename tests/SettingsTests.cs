@@ -8,23 +8,6 @@ public class SettingsTests : GameTest
 {
     private static GUIManager Gui => Singleton<GUIManager>.Instance;
 
-    /// <summary>Runs the commands and returns what the game printed meanwhile.</summary>
-    private string Printed(params string[] i_Commands)
-    {
-        TextWriter console = Console.Out;
-        StringWriter printed = new StringWriter();
-        Console.SetOut(printed);
-        try
-        {
-            Run(i_Commands);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return printed.ToString();
-    }
-
     /// <summary>A shot aimed off the lane, the game over after the countdown, and a restart.</summary>
     private string MissAndRestart()
     {
@@ -60,9 +43,7 @@ public class SettingsTests : GameTest
     [InlineData(false, 0, 90)]
     public void ElevenCheatTapsGive500DiamondsAndBringTheGiftAnHourCloserOnlyWithTheRemoteFlag(bool i_Flag, int i_Diamonds, int i_GiftMinutes)
     {
-        Directory.CreateDirectory(m_DataPath);
-        StandIn.RemoteSettingsFile = Path.Combine(m_DataPath, "remote.json");
-        File.WriteAllText(StandIn.RemoteSettingsFile, "{\"DiamondsCheat\": " + (i_Flag ? "true" : "false") + "}");
+        UseRemoteSettings("{\"DiamondsCheat\": " + (i_Flag ? "true" : "false") + "}");
         Start();
         Data.SaveGiftTime(DateTime.Now.AddMinutes(90));
         Start();

@@ -138,7 +138,7 @@ public class SocialTests : GameTest
         Run("click FacebookLoginButton", "wait 5");
         Assert.True(row(1).ProfileImage.gameObject.activeSelf);
 
-        string log = logged("click Invite");
+        string log = Printed("click Invite");
         Assert.Contains("My Best Strikes are 3 points! Can you beat it?", log);
         Assert.Contains("Event category: Social-Facebook-Invite action: FacebookUser: Dana", log);
     }
@@ -213,19 +213,4 @@ public class SocialTests : GameTest
         return Program.Find("ProfileAvatar").GetComponent<Image>().sprite;
     }
 
-    private string logged(string i_Command)
-    {
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            Run(i_Command);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return log.ToString();
-    }
 }

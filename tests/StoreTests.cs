@@ -11,27 +11,9 @@ public class StoreTests : GameTest
 
     private void startWithRemote(string i_Json)
     {
-        Directory.CreateDirectory(m_DataPath);
-        StandIn.RemoteSettingsFile = Path.Combine(m_DataPath, "remote.json");
-        File.WriteAllText(StandIn.RemoteSettingsFile, i_Json);
+        UseRemoteSettings(i_Json);
         Start();
         Run("wait 3");
-    }
-
-    private static string logOf(Action i_Action)
-    {
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            i_Action();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return log.ToString();
     }
 
     /// <summary>The reward's source and whether the music was muted while it was given.</summary>
@@ -91,7 +73,7 @@ public class StoreTests : GameTest
         int diamonds = 0;
         foreach (string product in GameScene.k_ProductIds)
         {
-            string log = logOf(() => Run("click " + product));
+            string log = Printed(() => Run("click " + product));
             Assert.Contains("OnPurchaseFailed - IsRestore: False, Reason: PaymentDeclined, Product Id: " + product, log);
         }
         Assert.Equal(0, Data.Diamonds);
@@ -101,7 +83,7 @@ public class StoreTests : GameTest
         foreach (string product in GameScene.k_ProductIds)
         {
             StoreStandIn.ApproveNextPurchaseForTest();
-            Assert.Contains("Purchase Complete-" + product, logOf(() => Run("click " + product)));
+            Assert.Contains("Purchase Complete-" + product, Printed(() => Run("click " + product)));
             diamonds += product.EndsWith("_diamonds") ? int.Parse(product.Split('_')[0]) : 0;
             Assert.Equal(diamonds, Data.Diamonds);
         }
@@ -125,7 +107,7 @@ public class StoreTests : GameTest
     {
         startWithRemote("{\"IsBannerEnabled\": true, \"IsInterstitialEnabled\": true, \"AppLovinBannerEnabled\": true, \"AppLovinInterstitialEnabled\": true, \"AppLovinVideosEnabled\": true}");
         Assert.Null(Ads.Banner);
-        Assert.Contains("Ad: AppLovin interstitial shown", logOf(() => Run("call AdsManager ShowInterstitial")));
+        Assert.Contains("Ad: AppLovin interstitial shown", Printed(() => Run("call AdsManager ShowInterstitial")));
         Assert.Equal("AppLovin muted", rewardVideo());
         Run("call AppLovinEventsListener onAppLovinEventReceived LOADBANNERFAILED");
         Assert.True(Ads.Banner.IsLoaded());
@@ -134,7 +116,7 @@ public class StoreTests : GameTest
 
         startWithRemote("{\"IsBannerEnabled\": true, \"IsInterstitialEnabled\": true, \"UnityAdsVideosEnabled\": false}");
         Assert.True(Ads.Banner.IsLoaded());
-        Assert.Contains("Ad: AdMob interstitial", logOf(() => Run("call AdsManager ShowInterstitial")));
+        Assert.Contains("Ad: AdMob interstitial", Printed(() => Run("call AdsManager ShowInterstitial")));
         Assert.StartsWith("AdMob-RewardVideo", rewardVideo());
 
         startWithRemote("{}");

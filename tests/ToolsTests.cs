@@ -7,30 +7,6 @@ using Xunit;
 
 public class ToolsTests : GameTest
 {
-    private void remote(string i_Json)
-    {
-        Directory.CreateDirectory(m_DataPath);
-        StandIn.RemoteSettingsFile = Path.Combine(m_DataPath, "remote.json");
-        File.WriteAllText(StandIn.RemoteSettingsFile, i_Json);
-    }
-
-    /// <summary>What the commands print (the game's log lines included).</summary>
-    private string printed(params string[] i_Commands)
-    {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            output.Write(Run(i_Commands));
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
-    }
-
     private static T find<T>(string i_Name) where T : Component
     {
         return Program.Find(i_Name).GetComponent<T>();
@@ -39,7 +15,7 @@ public class ToolsTests : GameTest
     [Fact]
     public void RemoteSettingsReachTheGameAtLoadAndAfterARestart()
     {
-        remote("{\"GameOverRoundsInterstitial\": 2, \"GameStrikesInterstitial\": 3, \"MinHighScoreContinueDiamonds\": 120, \"IsInterstitialEnabled\": true}");
+        UseRemoteSettings("{\"GameOverRoundsInterstitial\": 2, \"GameStrikesInterstitial\": 3, \"MinHighScoreContinueDiamonds\": 120, \"IsInterstitialEnabled\": true}");
         Start();
         Run("wait 1");
         Assert.Equal(2, Game.GameOverRoundsInterstitial);
@@ -48,13 +24,13 @@ public class ToolsTests : GameTest
 
         Run("click RestartFlyIn", "wait 0.5");
         Assert.Equal(2, Game.GameOverRoundsInterstitial);
-        Assert.Contains("Interstitial: True", printed("wait 3"));
+        Assert.Contains("Interstitial: True", Printed("wait 3"));
     }
 
     [Fact]
     public void RemoteSettingsKeepTheirDefaultsWhenAKeyIsMissingOrOfAnotherType()
     {
-        remote("{\"GameOverRoundsInterstitial\": \"2\", \"IsBannerEnabled\": 1}");
+        UseRemoteSettings("{\"GameOverRoundsInterstitial\": \"2\", \"IsBannerEnabled\": 1}");
         Start();
         Run("wait 1");
         RemoteSettingsManager settings = Singleton<RemoteSettingsManager>.Instance;
@@ -73,7 +49,7 @@ public class ToolsTests : GameTest
     public void StudioPagesOpenTheirAddresses()
     {
         Start();
-        string output = printed("click Facebook", "click Instagram", "click Twitter", "click Website");
+        string output = Printed("click Facebook", "click Instagram", "click Twitter", "click Website");
         Assert.Contains("OpenURL: https://www.facebook.com/peltenix", output);
         Assert.Contains("OpenURL: https://www.instagram.com/peltenixstudio/", output);
         Assert.Contains("OpenURL: https://twitter.com/peltenixstudios", output);
@@ -83,20 +59,12 @@ public class ToolsTests : GameTest
     [Fact]
     public void ARoundReachesEveryAnalyticsStandIn()
     {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
+        string[] lines = Printed(() =>
         {
             Start();
             Data.HasDoneTutorial = true;
             Run("tap 540 600", "drag 540 700 200 300", "drag 540 700 540 700", "wait 10", "click GameOver/Restart");
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        string[] lines = output.ToString().Split(Environment.NewLine);
+        }).Split(Environment.NewLine);
         Assert.Contains("[GameAnalytics] Progression Start game", lines);
         Assert.Contains("[GameAnalytics] Progression Complete game score: 0", lines);
         Assert.Contains(lines, l => l.StartsWith("[GoogleAnalytics] Event category: GameOver-Details action: CurrentGameRounds: 1"));
