@@ -44,9 +44,9 @@ namespace DG.Tweening
         }
 
         /// <summary>Kills every tween; returns how many.</summary>
-        public static int KillAll(bool i_Complete = false)
+        public static int KillAll()
         {
-            return killWhere(t => true, i_Complete);
+            return killWhere(t => true, false);
         }
 
         internal static int KillTarget(object i_Target, bool i_Complete)
@@ -179,9 +179,9 @@ namespace DG.Tweening
         }
 
         /// <summary>The end value becomes start + the given end value.</summary>
-        public static T SetRelative<T>(this T i_Tween, bool i_IsRelative = true) where T : Tween
+        public static T SetRelative<T>(this T i_Tween) where T : Tween
         {
-            i_Tween.m_Relative = i_IsRelative;
+            i_Tween.m_Relative = true;
             return i_Tween;
         }
 

@@ -13,8 +13,7 @@ namespace DG.Tweening
     /// <summary>Easing curves. Unset behaves as OutQuad, the default.</summary>
     public enum Ease
     {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InBack, OutBack, InBounce,
-        OutBounce
+        Unset, Linear, OutQuad, InOutQuad, OutBack
     }
 
     /// <summary>How a looping tween starts its next loop.</summary>
@@ -346,44 +345,10 @@ namespace DG.Tweening
             switch (i_Ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InSine: return 1f - MathF.Cos(t * MathF.PI / 2f);
-                case Ease.OutSine: return MathF.Sin(t * MathF.PI / 2f);
-                case Ease.InOutSine: return (1f - MathF.Cos(MathF.PI * t)) / 2f;
-                case Ease.InQuad: return t * t;
                 case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * u * u;
-                case Ease.InCubic: return t * t * t;
-                case Ease.OutCubic: return 1f - u * u * u;
-                case Ease.InBack: return t * t * ((k_Back + 1f) * t - k_Back);
                 case Ease.OutBack: return 1f - u * u * ((k_Back + 1f) * u - k_Back);
-                case Ease.InBounce: return 1f - bounce(u);
-                case Ease.OutBounce: return bounce(t);
                 default: return 1f - u * u;
             }
-        }
-
-        private static float bounce(float t)
-        {
-            const float k = 7.5625f;
-            const float d = 2.75f;
-            if (t < 1f / d)
-            {
-                return k * t * t;
-            }
-
-            if (t < 2f / d)
-            {
-                t -= 1.5f / d;
-                return k * t * t + 0.75f;
-            }
-
-            if (t < 2.5f / d)
-            {
-                t -= 2.25f / d;
-                return k * t * t + 0.9375f;
-            }
-
-            t -= 2.625f / d;
-            return k * t * t + 0.984375f;
         }
     }
 }

@@ -4,13 +4,11 @@ using System;
 namespace EasyEditor
 {
     /// <summary>Shows a member as read-only in the inspector (no effect outside the editor).</summary>
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public class ReadOnlyAttribute : Attribute
     {
     }
 
     /// <summary>Places a member in an inspector group (no effect outside the editor).</summary>
-    [AttributeUsage(AttributeTargets.All)]
     public class InspectorAttribute : Attribute
     {
         public string group { get; set; }

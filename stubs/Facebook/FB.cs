@@ -12,9 +12,7 @@ namespace Facebook.Unity
 
     public enum HttpMethod
     {
-        GET,
-        POST,
-        DELETE
+        GET
     }
 
     /// <summary>
@@ -62,7 +60,6 @@ namespace Facebook.Unity
             else
             {
                 AccessToken.CurrentAccessToken = new AccessToken("fb-token-" + l_Account, "fb-" + l_Account, l_Account);
-                l_Result.AccessToken = AccessToken.CurrentAccessToken;
             }
 
             Debug.Log(l_Result.Error == null ? "Facebook: signed in " + l_Account : "Facebook: sign-in failed: " + l_Result.Error);

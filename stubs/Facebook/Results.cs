@@ -29,14 +29,11 @@ namespace Facebook.Unity
     {
         string Error { get; }
 
-        bool Cancelled { get; }
-
         IDictionary<string, object> ResultDictionary { get; }
     }
 
     public interface ILoginResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public interface IGraphResult : IResult
@@ -53,14 +50,10 @@ namespace Facebook.Unity
     {
         public string Error { get; set; }
 
-        public bool Cancelled { get; set; }
-
         public IDictionary<string, object> ResultDictionary { get; set; }
-
-        public AccessToken AccessToken { get; set; }
 
         public Texture2D Texture { get; set; }
 
-        public IEnumerable<string> To { get; set; } = new string[0];
+        public IEnumerable<string> To { get; } = new string[0];
     }
 }

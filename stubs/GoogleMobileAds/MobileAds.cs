@@ -48,13 +48,7 @@ namespace GoogleMobileAds.Api
 
     public enum AdPosition
     {
-        Top,
-        Bottom,
-        TopLeft,
-        TopRight,
-        BottomLeft,
-        BottomRight,
-        Center
+        Bottom
     }
 
     public class AdFailedToLoadEventArgs : EventArgs
@@ -67,8 +61,5 @@ namespace GoogleMobileAds.Api
     /// </summary>
     public class Reward : EventArgs
     {
-        public string Type { get; set; }
-
-        public double Amount { get; set; }
     }
 }

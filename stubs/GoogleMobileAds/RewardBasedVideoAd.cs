@@ -56,7 +56,7 @@ namespace GoogleMobileAds.Api
             m_IsLoaded = false;
             Debug.Log("Ad: AdMob reward video " + m_AdUnitId + " shown");
             OnAdOpening?.Invoke(this, EventArgs.Empty);
-            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+            OnAdRewarded?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }

@@ -15,7 +15,7 @@ namespace GooglePlayGames
     {
         private static PlayGamesPlatform s_Instance;
         private readonly PlayGamesClientConfiguration m_Configuration;
-        private readonly LocalUser m_LocalUser = new LocalUser("Google Play", () => StandIn.GooglePlayAccount, "g");
+        private readonly LocalUser m_LocalUser = new LocalUser("Google Play", () => StandIn.GooglePlayAccount);
 
         static PlayGamesPlatform()
         {

@@ -6,8 +6,6 @@ using UnityEngine;
 /// <summary>A notification waiting to be shown by the device.</summary>
 public class ScheduledNotification
 {
-    public string Title;
-    public string Body;
     public TimeSpan Delay;
     /// <summary>Local time at which the device would show it.</summary>
     public DateTime FireTime;
@@ -36,8 +34,6 @@ public static class LocalNotifications
     {
         ScheduledNotification notification = new ScheduledNotification
         {
-            Title = i_Title,
-            Body = i_Body,
             Delay = i_Delay,
             FireTime = DateTime.Now + i_Delay
         };

@@ -71,7 +71,6 @@ namespace PlayFab.ClientModels
 
     public class PlayerProfileModel
     {
-        public string PlayerId;
         public string DisplayName;
         public List<LinkedPlatformAccountModel> LinkedAccounts;
     }

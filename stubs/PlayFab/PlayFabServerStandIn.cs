@@ -227,7 +227,6 @@ namespace PlayFab
             bool showLinked = i_Constraints != null && i_Constraints.ShowLinkedAccounts;
             return new PlayerProfileModel
             {
-                PlayerId = i_Player.Id,
                 DisplayName = i_Constraints == null || i_Constraints.ShowDisplayName ? i_Player.DisplayName : null,
                 LinkedAccounts = showLinked
                     ? new List<LinkedPlatformAccountModel>

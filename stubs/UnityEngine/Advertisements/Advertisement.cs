@@ -26,7 +26,7 @@ namespace UnityEngine.Advertisements
             Engine.ResetStandIns += () => s_GameId = null;
         }
 
-        public static void Initialize(string i_GameId, bool i_TestMode = false)
+        public static void Initialize(string i_GameId)
         {
             s_GameId = i_GameId ?? string.Empty;
             Debug.Log("Ad: Unity Ads initialized for " + i_GameId);

@@ -4,14 +4,8 @@ namespace UnityEngine
     /// <summary>Platforms that Application.platform can report (Unity's values).</summary>
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        Android = 11
     }
 
     /// <summary>The running app: a player on the device that StandIn describes, never the editor.</summary>

@@ -25,7 +25,6 @@ namespace UnityEngine
 
         public string tag
         {
-            get { return m_GameObject.tag; }
             set { m_GameObject.tag = value; }
         }
 
@@ -39,24 +38,9 @@ namespace UnityEngine
             return m_GameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(System.Type i_Type)
+        public T GetComponentInChildren<T>()
         {
-            return m_GameObject.GetComponent(i_Type);
-        }
-
-        public bool TryGetComponent<T>(out T o_Component)
-        {
-            return m_GameObject.TryGetComponent(out o_Component);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return m_GameObject.GetComponents<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool i_IncludeInactive = false)
-        {
-            return m_GameObject.GetComponentInChildren<T>(i_IncludeInactive);
+            return m_GameObject.GetComponentInChildren<T>();
         }
 
         public T[] GetComponentsInChildren<T>(bool i_IncludeInactive = false)
@@ -64,14 +48,9 @@ namespace UnityEngine
             return m_GameObject.GetComponentsInChildren<T>(i_IncludeInactive);
         }
 
-        public T GetComponentInParent<T>(bool i_IncludeInactive = false)
+        public T GetComponentInParent<T>()
         {
-            return m_GameObject.GetComponentInParent<T>(i_IncludeInactive);
-        }
-
-        public void SendMessage(string i_MethodName, SendMessageOptions i_Options)
-        {
-            m_GameObject.SendMessage(i_MethodName, null, i_Options);
+            return m_GameObject.GetComponentInParent<T>();
         }
 
         public void SendMessage(string i_MethodName, object i_Value = null, SendMessageOptions i_Options = SendMessageOptions.RequireReceiver)
@@ -109,7 +88,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Base of the game's scripts: coroutines and Invoke.</summary>
+    /// <summary>Base of the game's scripts: coroutines.</summary>
     public class MonoBehaviour : Behaviour
     {
         /// <summary>Starts a coroutine: it runs at once up to its first yield. Not on an inactive object.</summary>
@@ -133,25 +112,6 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public void StopCoroutine(Coroutine i_Coroutine)
-        {
-            if (i_Coroutine != null && ReferenceEquals(i_Coroutine.m_Owner, this))
-            {
-                i_Coroutine.m_Done = true;
-            }
-        }
-
-        public void StopCoroutine(IEnumerator i_Routine)
-        {
-            foreach (Coroutine c in Engine.s_Coroutines)
-            {
-                if (ReferenceEquals(c.m_Owner, this) && ReferenceEquals(c.m_Root, i_Routine))
-                {
-                    c.m_Done = true;
-                }
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in Engine.s_Coroutines)
@@ -161,27 +121,6 @@ namespace UnityEngine
                     c.m_Done = true;
                 }
             }
-        }
-
-        /// <summary>Calls the method after i_Time seconds of game time.</summary>
-        public void Invoke(string i_MethodName, float i_Time)
-        {
-            Engine.AddInvoke(this, i_MethodName, i_Time);
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.CancelInvokes(this, null);
-        }
-
-        public void CancelInvoke(string i_MethodName)
-        {
-            Engine.CancelInvokes(this, i_MethodName);
-        }
-
-        public static void print(object i_Message)
-        {
-            Debug.Log(i_Message);
         }
     }
 

@@ -20,16 +20,6 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Resumes after LateUpdate of the frame.</summary>
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    /// <summary>Resumes after the next fixed step.</summary>
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     /// <summary>A wait that is checked once a frame while keepWaiting is true.</summary>
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -65,21 +55,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly System.Func<bool> m_Predicate;
-
-        public WaitUntil(System.Func<bool> i_Predicate)
-        {
-            m_Predicate = i_Predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !m_Predicate(); }
-        }
-    }
-
     /// <summary>
     /// A running coroutine. Yielding an IEnumerator runs it nested; yielding a Coroutine waits for it.
     /// It stops when its object is deactivated or destroyed.
@@ -94,20 +69,16 @@ namespace UnityEngine
         }
 
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Root;
         internal bool m_Done;
         private readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         private object m_Wait;
         private int m_Frame;
-        private int m_FixedSteps;
-        private bool m_YieldedInFrame;
         private double m_WakeTime;
         private Coroutine m_Waiter;
 
         internal Coroutine(MonoBehaviour i_Owner, IEnumerator i_Routine)
         {
             m_Owner = i_Owner;
-            m_Root = i_Routine;
             m_Stack.Push(i_Routine);
         }
 
@@ -122,10 +93,6 @@ namespace UnityEngine
             bool later = Engine.FrameCount > m_Frame;
             switch (m_Wait)
             {
-                case WaitForEndOfFrame _:
-                    return i_Phase == Phase.EndOfFrame && (later || m_YieldedInFrame);
-                case WaitForFixedUpdate _:
-                    return i_Phase == Phase.Fixed && Engine.s_FixedSteps >= m_FixedSteps;
                 case WaitForSeconds _:
                     return i_Phase == Phase.Frame && later && Time.s_Time >= m_WakeTime - 1e-6;
                 case Coroutine other:
@@ -184,8 +151,6 @@ namespace UnityEngine
 
                 m_Wait = yielded;
                 m_Frame = Engine.FrameCount;
-                m_FixedSteps = Engine.s_FixedSteps + 1;
-                m_YieldedInFrame = Engine.InFrame;
                 if (yielded is WaitForSeconds seconds)
                 {
                     m_WakeTime = Time.s_Time + seconds.m_Seconds;

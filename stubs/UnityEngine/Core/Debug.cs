@@ -14,37 +14,12 @@ namespace UnityEngine
             write(i_Message);
         }
 
-        public static void Log(object i_Message, Object i_Context)
-        {
-            write(i_Message);
-        }
-
-        public static void LogFormat(string i_Format, params object[] i_Args)
-        {
-            write(string.Format(i_Format, i_Args));
-        }
-
         public static void LogWarning(object i_Message)
         {
             write(i_Message);
         }
 
-        public static void LogWarning(object i_Message, Object i_Context)
-        {
-            write(i_Message);
-        }
-
-        public static void LogWarningFormat(string i_Format, params object[] i_Args)
-        {
-            write(string.Format(i_Format, i_Args));
-        }
-
         public static void LogError(object i_Message)
-        {
-            write(i_Message);
-        }
-
-        public static void LogError(object i_Message, Object i_Context)
         {
             write(i_Message);
         }
@@ -54,24 +29,7 @@ namespace UnityEngine
             write(string.Format(i_Format, i_Args));
         }
 
-        public static void LogException(System.Exception i_Exception)
-        {
-            write(i_Exception.GetType().Name + ": " + i_Exception.Message);
-        }
-
         public static void DrawLine(Vector3 i_Start, Vector3 i_End)
-        {
-        }
-
-        public static void DrawLine(Vector3 i_Start, Vector3 i_End, Color i_Color, float i_Duration = 0f)
-        {
-        }
-
-        public static void DrawRay(Vector3 i_Start, Vector3 i_Direction)
-        {
-        }
-
-        public static void DrawRay(Vector3 i_Start, Vector3 i_Direction, Color i_Color, float i_Duration = 0f)
         {
         }
     }

@@ -17,18 +17,9 @@ namespace UnityEngine
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();
         internal static readonly List<Behaviour> s_Behaviours = new List<Behaviour>();
         internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        private static readonly List<KeyValuePair<Object, double>> s_Destroys = new List<KeyValuePair<Object, double>>();
-        private static readonly List<Invocation> s_Invokes = new List<Invocation>();
+        private static readonly List<Object> s_Destroys = new List<Object>();
         private static readonly Dictionary<(System.Type, string), MethodInfo[]> s_Methods = new Dictionary<(System.Type, string), MethodInfo[]>();
         internal static int s_Hold;
-        internal static int s_FixedSteps;
-
-        private class Invocation
-        {
-            public MonoBehaviour Target;
-            public string Method;
-            public double Due;
-        }
 
         /// <summary>Raised by Reset so stand-ins with static state can clear it.</summary>
         public static event System.Action ResetStandIns;
@@ -44,9 +35,6 @@ namespace UnityEngine
 
         /// <summary>Frames run since the last Reset.</summary>
         public static int FrameCount { get; private set; }
-
-        /// <summary>The last exception thrown by a script called by the engine (it is logged, and the frame goes on, as in Unity).</summary>
-        public static System.Exception LastException { get; private set; }
 
         /// <summary>
         /// Runs one frame: fixed steps (FixedUpdate, Physics.Simulate), Update, coroutines, LateUpdate,
@@ -72,7 +60,6 @@ namespace UnityEngine
                         runStarts();
                         callAll("FixedUpdate");
                         Physics.Simulate(Time.fixedDeltaTime);
-                        s_FixedSteps++;
                         runCoroutines(Coroutine.Phase.Fixed);
                     }
                     finally
@@ -83,7 +70,6 @@ namespace UnityEngine
 
                 runStarts();
                 callAll("Update");
-                runInvokes();
                 runCoroutines(Coroutine.Phase.Frame);
                 callAll("LateUpdate");
                 runCoroutines(Coroutine.Phase.EndOfFrame);
@@ -109,20 +95,6 @@ namespace UnityEngine
             while (Time.s_Time < end && !IsQuitRequested);
         }
 
-        /// <summary>
-        /// Sends OnApplicationFocus(i_Focus) to every active script, as when the app gains or loses focus.
-        /// </summary>
-        public static void SetFocus(bool i_Focus)
-        {
-            foreach (Behaviour b in s_Behaviours.ToArray())
-            {
-                if (!b.m_Dying && b.gameObject.activeInHierarchy)
-                {
-                    Send(b, "OnApplicationFocus", new object[] { i_Focus }, typeof(bool));
-                }
-            }
-        }
-
         /// <summary>Destroys every object (DontDestroyOnLoad ones too), clears the scenes' state, time, input and prefs.</summary>
         public static void Reset()
         {
@@ -140,7 +112,6 @@ namespace UnityEngine
             s_Behaviours.Clear();
             s_Coroutines.Clear();
             s_Destroys.Clear();
-            s_Invokes.Clear();
             SceneManager.ResetState();
             Time.s_Time = 0;
             Time.s_FixedTime = 0;
@@ -150,9 +121,7 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             Application.targetFrameRate = 60;
             IsQuitRequested = false;
-            LastException = null;
             FrameCount = 0;
-            s_FixedSteps = 0;
             ResetStandIns?.Invoke();
         }
 
@@ -165,7 +134,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Logs an exception thrown by a script, as Unity does, and keeps it in LastException.</summary>
+        /// <summary>Logs an exception thrown by a script, as Unity does.</summary>
         internal static void Report(System.Exception i_Exception)
         {
             if (i_Exception is TargetInvocationException && i_Exception.InnerException != null)
@@ -173,7 +142,6 @@ namespace UnityEngine
                 i_Exception = i_Exception.InnerException;
             }
 
-            LastException = i_Exception;
             System.Console.WriteLine(i_Exception.GetType().Name + ": " + i_Exception.Message + System.Environment.NewLine + i_Exception.StackTrace);
         }
 
@@ -204,22 +172,19 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Calls the message on the target if it declares it with that parameter type (none when null).
-        /// Exceptions are logged. A returned IEnumerator runs as a coroutine. Returns whether a method was found.
+        /// Calls the message on the target if it declares it without parameters.
+        /// Exceptions are logged. A returned IEnumerator runs as a coroutine.
         /// </summary>
-        internal static bool Send(Object i_Target, string i_Name, object[] i_Args = null, System.Type i_ParamType = null)
+        internal static void Send(Object i_Target, string i_Name)
         {
             foreach (MethodInfo m in FindMethods(i_Target.GetType(), i_Name))
             {
-                ParameterInfo[] ps = m.GetParameters();
-                if (i_ParamType == null ? ps.Length == 0 : ps.Length == 1 && ps[0].ParameterType == i_ParamType)
+                if (m.GetParameters().Length == 0)
                 {
-                    Invoke(i_Target, m, i_Args);
-                    return true;
+                    Invoke(i_Target, m, null);
+                    return;
                 }
             }
-
-            return false;
         }
 
         internal static void Invoke(Object i_Target, MethodInfo i_Method, object[] i_Args)
@@ -370,46 +335,20 @@ namespace UnityEngine
             s_Coroutines.RemoveAll(c => c.m_Done);
         }
 
-        // ---- Invoke ----
-
-        internal static void AddInvoke(MonoBehaviour i_Target, string i_Method, float i_Time)
-        {
-            s_Invokes.Add(new Invocation { Target = i_Target, Method = i_Method, Due = Time.s_Time + i_Time });
-        }
-
-        internal static void CancelInvokes(MonoBehaviour i_Target, string i_Method)
-        {
-            s_Invokes.RemoveAll(i => ReferenceEquals(i.Target, i_Target) && (i_Method == null || i.Method == i_Method));
-        }
-
-        private static void runInvokes()
-        {
-            foreach (Invocation i in s_Invokes.ToArray())
-            {
-                if (i.Due <= Time.s_Time + 1e-6 && s_Invokes.Remove(i) && !i.Target.m_Destroyed)
-                {
-                    Send(i.Target, i.Method);
-                }
-            }
-        }
-
         // ---- destroy ----
 
-        internal static void QueueDestroy(Object i_Object, float i_Delay)
+        internal static void QueueDestroy(Object i_Object)
         {
-            s_Destroys.Add(new KeyValuePair<Object, double>(i_Object, Time.s_Time + i_Delay));
+            s_Destroys.Add(i_Object);
         }
 
-        /// <summary>Destroys the queued objects that are due.</summary>
+        /// <summary>Destroys the queued objects.</summary>
         internal static void ProcessDestroys()
         {
-            foreach (KeyValuePair<Object, double> pair in s_Destroys.ToArray())
+            foreach (Object o in s_Destroys.ToArray())
             {
-                if (pair.Value <= Time.s_Time + 1e-6)
-                {
-                    s_Destroys.Remove(pair);
-                    DestroyNow(pair.Key);
-                }
+                s_Destroys.Remove(o);
+                DestroyNow(o);
             }
         }
 
@@ -513,7 +452,6 @@ namespace UnityEngine
             if (i_Behaviour is MonoBehaviour mb)
             {
                 mb.StopAllCoroutines();
-                CancelInvokes(mb, null);
             }
 
             if (i_Behaviour.m_Live)

@@ -40,23 +40,9 @@ namespace UnityEngine
             Engine.s_Objects.Add(this);
         }
 
-        public GameObject(string i_Name, params System.Type[] i_Components)
-            : this(i_Name)
-        {
-            foreach (System.Type type in i_Components)
-            {
-                AddComponent(type);
-            }
-        }
-
         public Transform transform
         {
             get { return m_Transform; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public bool activeSelf
@@ -119,12 +105,9 @@ namespace UnityEngine
 
             foreach (RequireComponent required in i_Type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (System.Type type in new[] { required.m_Type0, required.m_Type1, required.m_Type2 })
+                if (required.m_Type0 != null && GetComponent(required.m_Type0) == null)
                 {
-                    if (type != null && GetComponent(type) == null)
-                    {
-                        AddComponent(type);
-                    }
+                    AddComponent(required.m_Type0);
                 }
             }
 
@@ -184,12 +167,6 @@ namespace UnityEngine
             return null;
         }
 
-        public bool TryGetComponent<T>(out T o_Component)
-        {
-            o_Component = GetComponent<T>();
-            return o_Component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -204,10 +181,10 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        /// <summary>This object's or a child's component (depth first); inactive objects only when asked.</summary>
-        public T GetComponentInChildren<T>(bool i_IncludeInactive = false)
+        /// <summary>This object's or a child's component (depth first), on active objects.</summary>
+        public T GetComponentInChildren<T>()
         {
-            T[] all = GetComponentsInChildren<T>(i_IncludeInactive);
+            T[] all = GetComponentsInChildren<T>(false);
             return all.Length > 0 ? all[0] : default;
         }
 
@@ -232,12 +209,12 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>This object's or a parent's component.</summary>
-        public T GetComponentInParent<T>(bool i_IncludeInactive = false)
+        /// <summary>This object's or a parent's component, on active objects.</summary>
+        public T GetComponentInParent<T>()
         {
             for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
             {
-                if (i_IncludeInactive || t.gameObject.activeInHierarchy)
+                if (t.gameObject.activeInHierarchy)
                 {
                     T found = t.gameObject.GetComponent<T>();
                     if (found != null)
@@ -251,11 +228,6 @@ namespace UnityEngine
         }
 
         // ---- messages ----
-
-        public void SendMessage(string i_MethodName, SendMessageOptions i_Options)
-        {
-            SendMessage(i_MethodName, null, i_Options);
-        }
 
         /// <summary>
         /// Calls the method (public or private, no parameter or one) on every script of this active object.
@@ -325,31 +297,6 @@ namespace UnityEngine
             }
 
             return null;
-        }
-
-        public static GameObject FindWithTag(string i_Tag)
-        {
-            GameObject[] found = FindGameObjectsWithTag(i_Tag);
-            return found.Length > 0 ? found[0] : null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string i_Tag)
-        {
-            return FindWithTag(i_Tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string i_Tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in Engine.s_Objects)
-            {
-                if (go.tag == i_Tag && go.activeInHierarchy)
-                {
-                    list.Add(go);
-                }
-            }
-
-            return list.ToArray();
         }
     }
 }

@@ -6,26 +6,19 @@ namespace UnityEngine
     /// <summary>Keys (Unity's values) that the stand-in can press.</summary>
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+        O = 111
     }
 
     /// <summary>
     /// Mouse and keys as the scripts read them. The start and tests feed them (stand-in only):
-    /// a press or release fed between frames shows in the next frame; Down/Up last exactly that frame.
+    /// a press fed between frames shows in the next frame; Down lasts exactly that frame.
     /// </summary>
     public static class Input
     {
         private const int k_Buttons = 3;
-        private static readonly bool[] s_Held = new bool[k_Buttons];
         private static readonly bool[] s_Down = new bool[k_Buttons];
-        private static readonly bool[] s_Up = new bool[k_Buttons];
         private static readonly bool[] s_PendingDown = new bool[k_Buttons];
-        private static readonly bool[] s_PendingUp = new bool[k_Buttons];
         private static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_PendingKeys = new HashSet<KeyCode>();
 
@@ -35,16 +28,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int i_Button)
         {
             return s_Down[i_Button];
-        }
-
-        public static bool GetMouseButtonUp(int i_Button)
-        {
-            return s_Up[i_Button];
-        }
-
-        public static bool GetMouseButton(int i_Button)
-        {
-            return s_Held[i_Button];
         }
 
         public static bool GetKeyDown(KeyCode i_Key)
@@ -64,10 +47,9 @@ namespace UnityEngine
             s_PendingDown[i_Button] = true;
         }
 
-        /// <summary>Stand-in only: the button goes up in the next frame.</summary>
+        /// <summary>Stand-in only: the button goes up (nothing reads releases).</summary>
         public static void ReleaseMouse(int i_Button)
         {
-            s_PendingUp[i_Button] = true;
         }
 
         /// <summary>Stand-in only: GetKeyDown(i_Key) is true during the next frame.</summary>
@@ -81,10 +63,7 @@ namespace UnityEngine
             for (int i = 0; i < k_Buttons; i++)
             {
                 s_Down[i] = s_PendingDown[i];
-                s_Up[i] = s_PendingUp[i];
-                s_Held[i] = s_PendingUp[i] ? false : s_Held[i] || s_PendingDown[i];
                 s_PendingDown[i] = false;
-                s_PendingUp[i] = false;
             }
 
             s_KeysDown.UnionWith(s_PendingKeys);
@@ -94,16 +73,13 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             System.Array.Clear(s_Down, 0, k_Buttons);
-            System.Array.Clear(s_Up, 0, k_Buttons);
             s_KeysDown.Clear();
         }
 
         internal static void ResetState()
         {
             EndFrame();
-            System.Array.Clear(s_Held, 0, k_Buttons);
             System.Array.Clear(s_PendingDown, 0, k_Buttons);
-            System.Array.Clear(s_PendingUp, 0, k_Buttons);
             s_PendingKeys.Clear();
             mousePosition = Vector3.zero;
         }

@@ -6,26 +6,13 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single = 0,
-        Additive = 1
+        Single = 0
     }
 
-    /// <summary>A loaded scene: its name and its index in the scene table.</summary>
+    /// <summary>A loaded scene: its name.</summary>
     public struct Scene
     {
         public string name { get; internal set; }
-
-        public int buildIndex { get; internal set; }
-
-        public bool isLoaded
-        {
-            get { return name != null; }
-        }
-
-        public bool IsValid()
-        {
-            return name != null;
-        }
     }
 
     /// <summary>
@@ -36,7 +23,7 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         private static readonly List<KeyValuePair<string, System.Action>> s_Table = new List<KeyValuePair<string, System.Action>>();
-        private static Scene s_Active = new Scene { buildIndex = -1 };
+        private static Scene s_Active = new Scene();
         private static int s_Pending = -1;
         private static bool s_Loading;
 
@@ -109,7 +96,7 @@ namespace UnityEngine.SceneManagement
 
         internal static void ResetState()
         {
-            s_Active = new Scene { buildIndex = -1 };
+            s_Active = new Scene();
             s_Pending = -1;
             s_Loading = false;
             sceneLoaded = null;
@@ -126,7 +113,7 @@ namespace UnityEngine.SceneManagement
                 }
             }
 
-            s_Active = new Scene { name = s_Table[i_Index].Key, buildIndex = i_Index };
+            s_Active = new Scene { name = s_Table[i_Index].Key };
             Engine.s_Hold++;
             try
             {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>The space of Transform.Rotate and Translate.</summary>
+    /// <summary>The space of Transform.Rotate.</summary>
     public enum Space
     {
         World = 0,
@@ -53,12 +53,6 @@ namespace UnityEngine
             set { m_LocalRotation = ReferenceEquals(m_Parent, null) ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 localEulerAngles
         {
             get { return m_LocalRotation.eulerAngles; }
@@ -91,12 +85,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return m_Parent; }
-            set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get { return ReferenceEquals(m_Parent, null) ? this : m_Parent.root; }
         }
 
         public int childCount
@@ -112,11 +100,6 @@ namespace UnityEngine
             }
 
             return m_Children[i_Index];
-        }
-
-        public void SetParent(Transform i_Parent)
-        {
-            SetParent(i_Parent, true);
         }
 
         /// <summary>Moves under a new parent; keeps the world position, rotation and scale unless told not to.</summary>
@@ -226,16 +209,6 @@ namespace UnityEngine
             return index;
         }
 
-        public void SetSiblingIndex(int i_Index)
-        {
-            if (!ReferenceEquals(m_Parent, null))
-            {
-                List<Transform> siblings = m_Parent.m_Children;
-                siblings.Remove(this);
-                siblings.Insert(Mathf.Clamp(i_Index, 0, siblings.Count), this);
-            }
-        }
-
         /// <summary>Enumerates the children (a copy of the list, so it may change meanwhile).</summary>
         public IEnumerator GetEnumerator()
         {
@@ -256,22 +229,7 @@ namespace UnityEngine
             return divide(Quaternion.Inverse(m_LocalRotation) * (local - m_LocalPosition), m_LocalScale);
         }
 
-        public Vector3 TransformDirection(Vector3 i_Direction)
-        {
-            return rotation * i_Direction;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 i_Direction)
-        {
-            return Quaternion.Inverse(rotation) * i_Direction;
-        }
-
         // ---- motion ----
-
-        public void Translate(Vector3 i_Translation, Space i_RelativeTo = Space.Self)
-        {
-            position += i_RelativeTo == Space.Self ? TransformDirection(i_Translation) : i_Translation;
-        }
 
         public void Rotate(Vector3 i_Eulers, Space i_RelativeTo = Space.Self)
         {
@@ -289,47 +247,6 @@ namespace UnityEngine
         public void Rotate(float i_X, float i_Y, float i_Z, Space i_RelativeTo = Space.Self)
         {
             Rotate(new Vector3(i_X, i_Y, i_Z), i_RelativeTo);
-        }
-
-        public void Rotate(Vector3 i_Axis, float i_Angle, Space i_RelativeTo = Space.Self)
-        {
-            Quaternion turn = Quaternion.AngleAxis(i_Angle, i_Axis);
-            if (i_RelativeTo == Space.Self)
-            {
-                m_LocalRotation = m_LocalRotation * turn;
-            }
-            else
-            {
-                rotation = turn * rotation;
-            }
-        }
-
-        /// <summary>Turns about a world axis through a world point (position and rotation).</summary>
-        public void RotateAround(Vector3 i_Point, Vector3 i_Axis, float i_Angle)
-        {
-            Quaternion turn = Quaternion.AngleAxis(i_Angle, i_Axis);
-            position = i_Point + turn * (position - i_Point);
-            rotation = turn * rotation;
-        }
-
-        public void LookAt(Transform i_Target)
-        {
-            LookAt(i_Target.position, Vector3.up);
-        }
-
-        public void LookAt(Vector3 i_WorldPosition)
-        {
-            LookAt(i_WorldPosition, Vector3.up);
-        }
-
-        /// <summary>Points forward at the target, up as close to i_WorldUp as possible.</summary>
-        public void LookAt(Vector3 i_WorldPosition, Vector3 i_WorldUp)
-        {
-            Vector3 direction = i_WorldPosition - position;
-            if (direction.sqrMagnitude > 1e-12f)
-            {
-                rotation = Quaternion.LookRotation(direction, i_WorldUp);
-            }
         }
 
         // ---- stand-in internals ----

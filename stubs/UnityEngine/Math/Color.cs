@@ -25,49 +25,11 @@ namespace UnityEngine
         }
 
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-        public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-        public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-        public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
         public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
         public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
         public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-        public float this[int i_Index]
-        {
-            get
-            {
-                switch (i_Index)
-                {
-                    case 0: return r;
-                    case 1: return g;
-                    case 2: return b;
-                    case 3: return a;
-                    default: throw new IndexOutOfRangeException("Invalid Color index(" + i_Index + ")!");
-                }
-            }
-            set
-            {
-                switch (i_Index)
-                {
-                    case 0: r = value; break;
-                    case 1: g = value; break;
-                    case 2: b = value; break;
-                    case 3: a = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Color index(" + i_Index + ")!");
-                }
-            }
-        }
-
-        public static Color Lerp(Color i_A, Color i_B, float i_T) { return LerpUnclamped(i_A, i_B, Mathf.Clamp01(i_T)); }
-
-        public static Color LerpUnclamped(Color i_A, Color i_B, float i_T)
-        {
-            return new Color(i_A.r + (i_B.r - i_A.r) * i_T, i_A.g + (i_B.g - i_A.g) * i_T, i_A.b + (i_B.b - i_A.b) * i_T, i_A.a + (i_B.a - i_A.a) * i_T);
-        }
 
         /// <summary>Opaque colour from hue, saturation and value (each 0..1; hue 1 is red again).</summary>
         public static Color HSVToRGB(float i_H, float i_S, float i_V) { return HSVToRGB(i_H, i_S, i_V, true); }
@@ -131,22 +93,6 @@ namespace UnityEngine
             l_H /= 6f;
             o_H = l_H < 0f ? l_H + 1f : l_H;
         }
-
-        public static Color operator +(Color i_A, Color i_B) { return new Color(i_A.r + i_B.r, i_A.g + i_B.g, i_A.b + i_B.b, i_A.a + i_B.a); }
-        public static Color operator -(Color i_A, Color i_B) { return new Color(i_A.r - i_B.r, i_A.g - i_B.g, i_A.b - i_B.b, i_A.a - i_B.a); }
-        public static Color operator *(Color i_A, Color i_B) { return new Color(i_A.r * i_B.r, i_A.g * i_B.g, i_A.b * i_B.b, i_A.a * i_B.a); }
-        public static Color operator *(Color i_A, float i_B) { return new Color(i_A.r * i_B, i_A.g * i_B, i_A.b * i_B, i_A.a * i_B); }
-        public static Color operator *(float i_B, Color i_A) { return i_A * i_B; }
-        public static Color operator /(Color i_A, float i_B) { return new Color(i_A.r / i_B, i_A.g / i_B, i_A.b / i_B, i_A.a / i_B); }
-
-        /// <summary>Equal when the components differ by less than about 1e-5 (as Unity).</summary>
-        public static bool operator ==(Color i_A, Color i_B)
-        {
-            Color l_D = i_A - i_B;
-            return l_D.r * l_D.r + l_D.g * l_D.g + l_D.b * l_D.b + l_D.a * l_D.a < 9.99999944E-11f;
-        }
-
-        public static bool operator !=(Color i_A, Color i_B) { return !(i_A == i_B); }
 
         public bool Equals(Color i_Other) { return r.Equals(i_Other.r) && g.Equals(i_Other.g) && b.Equals(i_Other.b) && a.Equals(i_Other.a); }
         public override bool Equals(object i_Other) { return i_Other is Color && Equals((Color)i_Other); }

@@ -13,14 +13,9 @@ namespace UnityEngine
             m_Direction = i_Direction.normalized;
         }
 
-        public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
+        public Vector3 origin { get { return m_Origin; } }
 
-        /// <summary>Always of length 1 (set values are normalised).</summary>
-        public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-
-        /// <summary>The point i_Distance units along the ray.</summary>
-        public Vector3 GetPoint(float i_Distance) { return m_Origin + m_Direction * i_Distance; }
-
-        public override string ToString() { return string.Format("Origin: {0}, Dir: {1}", m_Origin, m_Direction); }
+        /// <summary>Always of length 1.</summary>
+        public Vector3 direction { get { return m_Direction; } }
     }
 }

@@ -18,45 +18,12 @@ namespace UnityEngine
             z = i_Z;
         }
 
-        public Vector3(float i_X, float i_Y)
-        {
-            x = i_X;
-            y = i_Y;
-            z = 0f;
-        }
-
-        public float this[int i_Index]
-        {
-            get
-            {
-                switch (i_Index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-                }
-            }
-            set
-            {
-                switch (i_Index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-                }
-            }
-        }
-
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
         public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
-        public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
@@ -64,33 +31,11 @@ namespace UnityEngine
         /// <summary>This vector with length 1, or zero when it is too small.</summary>
         public Vector3 normalized { get { return Normalize(this); } }
 
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
-
         public static Vector3 Normalize(Vector3 i_Value)
         {
             float l_Magnitude = i_Value.magnitude;
             return l_Magnitude > 1e-5f ? i_Value / l_Magnitude : zero;
         }
-
-        public void Set(float i_X, float i_Y, float i_Z)
-        {
-            x = i_X;
-            y = i_Y;
-            z = i_Z;
-        }
-
-        public void Scale(Vector3 i_Scale)
-        {
-            x *= i_Scale.x;
-            y *= i_Scale.y;
-            z *= i_Scale.z;
-        }
-
-        public static float Magnitude(Vector3 i_V) { return i_V.magnitude; }
-        public static float SqrMagnitude(Vector3 i_V) { return i_V.sqrMagnitude; }
 
         public static float Dot(Vector3 i_A, Vector3 i_B) { return i_A.x * i_B.x + i_A.y * i_B.y + i_A.z * i_B.z; }
 
@@ -121,41 +66,7 @@ namespace UnityEngine
         public static Vector3 Lerp(Vector3 i_A, Vector3 i_B, float i_T) { return LerpUnclamped(i_A, i_B, Mathf.Clamp01(i_T)); }
         public static Vector3 LerpUnclamped(Vector3 i_A, Vector3 i_B, float i_T) { return i_A + (i_B - i_A) * i_T; }
 
-        public static Vector3 MoveTowards(Vector3 i_Current, Vector3 i_Target, float i_MaxDistanceDelta)
-        {
-            Vector3 l_Delta = i_Target - i_Current;
-            float l_Distance = l_Delta.magnitude;
-            if (l_Distance <= i_MaxDistanceDelta || l_Distance == 0f)
-            {
-                return i_Target;
-            }
-            return i_Current + l_Delta / l_Distance * i_MaxDistanceDelta;
-        }
-
-        public static Vector3 ClampMagnitude(Vector3 i_Vector, float i_MaxLength)
-        {
-            return i_Vector.sqrMagnitude > i_MaxLength * i_MaxLength ? i_Vector.normalized * i_MaxLength : i_Vector;
-        }
-
-        public static Vector3 Project(Vector3 i_Vector, Vector3 i_OnNormal)
-        {
-            float l_SqrMagnitude = i_OnNormal.sqrMagnitude;
-            return l_SqrMagnitude < Mathf.Epsilon ? zero : i_OnNormal * (Dot(i_Vector, i_OnNormal) / l_SqrMagnitude);
-        }
-
-        public static Vector3 ProjectOnPlane(Vector3 i_Vector, Vector3 i_PlaneNormal)
-        {
-            return i_Vector - Project(i_Vector, i_PlaneNormal);
-        }
-
-        public static Vector3 Reflect(Vector3 i_InDirection, Vector3 i_InNormal)
-        {
-            return i_InDirection - 2f * Dot(i_InNormal, i_InDirection) * i_InNormal;
-        }
-
         public static Vector3 Scale(Vector3 i_A, Vector3 i_B) { return new Vector3(i_A.x * i_B.x, i_A.y * i_B.y, i_A.z * i_B.z); }
-        public static Vector3 Min(Vector3 i_A, Vector3 i_B) { return new Vector3(Mathf.Min(i_A.x, i_B.x), Mathf.Min(i_A.y, i_B.y), Mathf.Min(i_A.z, i_B.z)); }
-        public static Vector3 Max(Vector3 i_A, Vector3 i_B) { return new Vector3(Mathf.Max(i_A.x, i_B.x), Mathf.Max(i_A.y, i_B.y), Mathf.Max(i_A.z, i_B.z)); }
 
         public static Vector3 operator +(Vector3 i_A, Vector3 i_B) { return new Vector3(i_A.x + i_B.x, i_A.y + i_B.y, i_A.z + i_B.z); }
         public static Vector3 operator -(Vector3 i_A, Vector3 i_B) { return new Vector3(i_A.x - i_B.x, i_A.y - i_B.y, i_A.z - i_B.z); }

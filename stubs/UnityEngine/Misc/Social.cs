@@ -44,7 +44,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         string userName { get; }
-        bool authenticated { get; }
 
         /// <summary>Signs in; the callback gets success and, on failure, an error message.</summary>
         void Authenticate(Action<bool, string> i_Callback);
@@ -60,28 +59,22 @@ namespace UnityEngine.SocialPlatforms
 namespace UnityEngine.SocialPlatforms.Impl
 {
     /// <summary>
-    /// A platform's local player: signs in the account a setting names (read at each sign-in), with the id
-    /// i_IdPrefix + name. No account: the sign-in fails with an error message.
+    /// A platform's local player: signs in the account a setting names (read at each sign-in). No account:
+    /// the sign-in fails with an error message.
     /// </summary>
     public class LocalUser : ILocalUser
     {
         private readonly string m_PlatformName;
         private readonly Func<string> m_GetAccount;
-        private readonly string m_IdPrefix;
 
-        public LocalUser(string i_PlatformName, Func<string> i_GetAccount, string i_IdPrefix)
+        public LocalUser(string i_PlatformName, Func<string> i_GetAccount)
         {
             m_PlatformName = i_PlatformName;
             m_GetAccount = i_GetAccount;
-            m_IdPrefix = i_IdPrefix;
             userName = string.Empty;
-            id = string.Empty;
         }
 
         public string userName { get; private set; }
-
-        /// <summary>Platform id of the signed-in player (e.g. "G:" + name); empty until signed in.</summary>
-        public string id { get; private set; }
         public bool authenticated { get; private set; }
 
         public void Authenticate(Action<bool, string> i_Callback)
@@ -91,12 +84,10 @@ namespace UnityEngine.SocialPlatforms.Impl
             {
                 authenticated = false;
                 userName = string.Empty;
-                id = string.Empty;
                 i_Callback?.Invoke(false, m_PlatformName + ": no account is signed in on this device");
                 return;
             }
             userName = l_Account;
-            id = m_IdPrefix + l_Account;
             authenticated = true;
             i_Callback?.Invoke(true, null);
         }
@@ -108,7 +99,7 @@ namespace UnityEngine.SocialPlatforms.GameCenter
     /// <summary>Game Center: signs in StandIn.GameCenterAccount (id "G:" + name).</summary>
     public class GameCenterPlatform : ISocialPlatform
     {
-        private readonly Impl.LocalUser m_LocalUser = new Impl.LocalUser("Game Center", () => StandIn.GameCenterAccount, "G:");
+        private readonly Impl.LocalUser m_LocalUser = new Impl.LocalUser("Game Center", () => StandIn.GameCenterAccount);
 
         public ILocalUser localUser { get { return m_LocalUser; } }
     }

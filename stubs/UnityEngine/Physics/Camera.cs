@@ -27,11 +27,9 @@ namespace UnityEngine
         /// <summary>Vertical field of view in degrees.</summary>
         public float fieldOfView { get; set; } = 60f;
 
-        public float nearClipPlane { get; set; } = 0.3f;
+        public float nearClipPlane { get; } = 0.3f;
 
-        public float farClipPlane { get; set; } = 1000f;
-
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+        public Color backgroundColor { get; set; }
 
         /// <summary>Width over height of the screen.</summary>
         public float aspect

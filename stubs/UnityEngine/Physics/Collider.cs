@@ -59,7 +59,7 @@ namespace UnityEngine
     /// <summary>A sphere about center (local) with radius scaled by the largest scale axis.</summary>
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
+        public Vector3 center { get; }
 
         public float radius { get; set; } = 0.5f;
 

@@ -25,11 +25,6 @@ namespace UnityEngine
         {
             get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; }
         }
-
-        public Transform transform
-        {
-            get { return rigidbody != null ? rigidbody.transform : collider.transform; }
-        }
     }
 
     /// <summary>What Physics.Raycast reports.</summary>
@@ -37,20 +32,6 @@ namespace UnityEngine
     {
         public Vector3 point { get; set; }
 
-        public Vector3 normal { get; set; }
-
         public float distance { get; set; }
-
-        public Collider collider { get; set; }
-
-        public Transform transform
-        {
-            get { return collider != null ? collider.transform : null; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return collider != null ? collider.attachedRigidbody : null; }
-        }
     }
 }

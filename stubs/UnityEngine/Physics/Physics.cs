@@ -47,10 +47,10 @@ namespace UnityEngine
                     continue;
                 }
 
-                if (rayShape(origin, direction, collider.GetShape(), out float distance, out Vector3 normal) && distance <= i_MaxDistance && (!found || distance < o_HitInfo.distance))
+                if (rayShape(origin, direction, collider.GetShape(), out float distance) && distance <= i_MaxDistance && (!found || distance < o_HitInfo.distance))
                 {
                     found = true;
-                    o_HitInfo = new RaycastHit { point = origin + direction * distance, normal = normal, distance = distance, collider = collider };
+                    o_HitInfo = new RaycastHit { point = origin + direction * distance, distance = distance };
                 }
             }
 
@@ -418,23 +418,21 @@ namespace UnityEngine
 
         // ---- Ray casts: entering distance along a unit direction; an origin inside the shape is no hit.
 
-        private static bool rayShape(Vector3 i_Origin, Vector3 i_Direction, PhysicsShape i_Shape, out float o_Distance, out Vector3 o_Normal)
+        private static bool rayShape(Vector3 i_Origin, Vector3 i_Direction, PhysicsShape i_Shape, out float o_Distance)
         {
-            return i_Shape.IsBox ? rayBox(i_Origin, i_Direction, i_Shape, out o_Distance, out o_Normal) : rayCapsule(i_Origin, i_Direction, i_Shape, out o_Distance, out o_Normal);
+            return i_Shape.IsBox ? rayBox(i_Origin, i_Direction, i_Shape, out o_Distance) : rayCapsule(i_Origin, i_Direction, i_Shape, out o_Distance);
         }
 
-        private static bool rayBox(Vector3 i_Origin, Vector3 i_Direction, PhysicsShape i_Box, out float o_Distance, out Vector3 o_Normal)
+        private static bool rayBox(Vector3 i_Origin, Vector3 i_Direction, PhysicsShape i_Box, out float o_Distance)
         {
             Vector3 origin = toBox(i_Box, i_Origin - i_Box.A);
             Vector3 direction = toBox(i_Box, i_Direction);
             float[] o = { origin.x, origin.y, origin.z };
             float[] d = { direction.x, direction.y, direction.z };
             float[] h = { i_Box.Half.x, i_Box.Half.y, i_Box.Half.z };
-            Vector3[] axes = { i_Box.AxisX, i_Box.AxisY, i_Box.AxisZ };
             float enter = float.NegativeInfinity;
             float exit = float.PositiveInfinity;
             o_Distance = 0f;
-            o_Normal = Vector3.zero;
             for (int i = 0; i < 3; i++)
             {
                 if (System.MathF.Abs(d[i]) < k_Epsilon)
@@ -452,7 +450,6 @@ namespace UnityEngine
                 if (near > enter)
                 {
                     enter = near;
-                    o_Normal = axes[i] * -System.MathF.Sign(d[i]);
                 }
 
                 exit = System.MathF.Min(exit, far);
@@ -462,18 +459,17 @@ namespace UnityEngine
             return enter <= exit && enter >= 0f;
         }
 
-        private static bool rayCapsule(Vector3 i_Origin, Vector3 i_Direction, PhysicsShape i_Capsule, out float o_Distance, out Vector3 o_Normal)
+        private static bool rayCapsule(Vector3 i_Origin, Vector3 i_Direction, PhysicsShape i_Capsule, out float o_Distance)
         {
             o_Distance = float.PositiveInfinity;
-            o_Normal = Vector3.zero;
             float radius = i_Capsule.Radius;
             if ((i_Origin - closestOnSegment(i_Capsule.A, i_Capsule.B, i_Origin)).sqrMagnitude <= radius * radius)
             {
                 return false;
             }
 
-            raySphere(i_Origin, i_Direction, i_Capsule.A, radius, ref o_Distance, ref o_Normal);
-            raySphere(i_Origin, i_Direction, i_Capsule.B, radius, ref o_Distance, ref o_Normal);
+            raySphere(i_Origin, i_Direction, i_Capsule.A, radius, ref o_Distance);
+            raySphere(i_Origin, i_Direction, i_Capsule.B, radius, ref o_Distance);
             Vector3 segment = i_Capsule.B - i_Capsule.A;
             float length = segment.magnitude;
             if (length > k_Epsilon)
@@ -493,7 +489,6 @@ namespace UnityEngine
                     if (distance >= 0f && distance < o_Distance && along >= 0f && along <= length)
                     {
                         o_Distance = distance;
-                        o_Normal = (offsetAcross + directionAcross * distance) / radius;
                     }
                 }
             }
@@ -501,7 +496,7 @@ namespace UnityEngine
             return !float.IsPositiveInfinity(o_Distance);
         }
 
-        private static void raySphere(Vector3 i_Origin, Vector3 i_Direction, Vector3 i_Center, float i_Radius, ref float io_Distance, ref Vector3 io_Normal)
+        private static void raySphere(Vector3 i_Origin, Vector3 i_Direction, Vector3 i_Center, float i_Radius, ref float io_Distance)
         {
             Vector3 offset = i_Origin - i_Center;
             float b = Vector3.Dot(offset, i_Direction);
@@ -515,7 +510,6 @@ namespace UnityEngine
             if (distance >= 0f && distance < io_Distance)
             {
                 io_Distance = distance;
-                io_Normal = (offset + i_Direction * distance) / i_Radius;
             }
         }
 

@@ -5,9 +5,7 @@ namespace UnityEngine
     public enum ForceMode
     {
         Force = 0,
-        Acceleration = 5,
-        Impulse = 1,
-        VelocityChange = 2
+        Impulse = 1
     }
 
     /// <summary>
@@ -38,10 +36,9 @@ namespace UnityEngine
         public Vector3 position
         {
             get { return transform.position; }
-            set { transform.position = value; }
         }
 
-        /// <summary>Adds a force: Force and Acceleration act over the next step, Impulse and VelocityChange at once.</summary>
+        /// <summary>Adds a force: Force acts over the next step, Impulse at once.</summary>
         public void AddForce(Vector3 i_Force, ForceMode i_Mode = ForceMode.Force)
         {
             if (isKinematic)
@@ -54,14 +51,8 @@ namespace UnityEngine
                 case ForceMode.Force:
                     m_AccumulatedForce += i_Force;
                     break;
-                case ForceMode.Acceleration:
-                    m_AccumulatedForce += i_Force * m_Mass;
-                    break;
                 case ForceMode.Impulse:
                     velocity += i_Force / m_Mass;
-                    break;
-                case ForceMode.VelocityChange:
-                    velocity += i_Force;
                     break;
             }
         }

@@ -1,6 +1,5 @@
 // Stand-in for Unity IAP's UnityEngine.Purchasing.IAPButton: not the service, a plain replacement so the scripts run on .NET.
 // A click on the Button of the same object buys productId from the stand-in store (which answers unpaid).
-using System;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
@@ -8,12 +7,10 @@ namespace UnityEngine.Purchasing
 {
     public class IAPButton : MonoBehaviour
     {
-        [Serializable]
         public class OnPurchaseCompletedEvent : UnityEvent<Product>
         {
         }
 
-        [Serializable]
         public class OnPurchaseFailedEvent : UnityEvent<Product, PurchaseFailureReason>
         {
         }

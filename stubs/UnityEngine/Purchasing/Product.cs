@@ -19,15 +19,12 @@ namespace UnityEngine.Purchasing
     /// </summary>
     public class ProductMetadata
     {
-        internal ProductMetadata(decimal i_Price, string i_PriceString)
+        internal ProductMetadata(decimal i_Price)
         {
             localizedPrice = i_Price;
-            localizedPriceString = i_PriceString;
         }
 
         public decimal localizedPrice { get; private set; }
-
-        public string localizedPriceString { get; private set; }
     }
 
     /// <summary>
@@ -38,7 +35,7 @@ namespace UnityEngine.Purchasing
         internal Product(string i_Id)
         {
             definition = new ProductDefinition(i_Id, i_Id);
-            metadata = new ProductMetadata(0m, string.Empty);
+            metadata = new ProductMetadata(0m);
             availableToPurchase = true;
         }
 
@@ -58,13 +55,6 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
-        ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        PaymentDeclined
     }
 }

@@ -24,14 +24,10 @@ namespace UnityEngine
     /// <summary>A part of a texture used as an image.</summary>
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public float pixelsPerUnit { get; private set; }
-
-        /// <summary>A sprite over i_Rect of i_Texture (i_Pivot is not kept: nothing is drawn).</summary>
-        public static Sprite Create(Texture2D i_Texture, Rect i_Rect, Vector2 i_Pivot, float i_PixelsPerUnit = 100f)
+        /// <summary>A sprite over i_Rect of i_Texture (nothing is kept: nothing is drawn).</summary>
+        public static Sprite Create(Texture2D i_Texture, Rect i_Rect, Vector2 i_Pivot)
         {
-            return new Sprite { texture = i_Texture, rect = i_Rect, pixelsPerUnit = i_PixelsPerUnit };
+            return new Sprite();
         }
     }
 

@@ -12,29 +12,7 @@ namespace UnityEngine
     /// </summary>
     public class AudioSource : Behaviour
     {
-        private float m_Volume = 1f;
-
         public bool mute { get; set; }
-        public bool loop { get; set; }
-        public AudioClip clip { get; set; }
-        public bool isPlaying { get; private set; }
-
-        public float volume
-        {
-            get { return m_Volume; }
-            set { m_Volume = Mathf.Clamp01(value); }
-        }
-
-        /// <summary>Starts the clip (state only).</summary>
-        public void Play()
-        {
-            isPlaying = clip != null;
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
-        }
 
         public void PlayOneShot(AudioClip i_Clip)
         {

@@ -13,7 +13,7 @@ namespace UnityEngine
         private Material m_SharedMaterial;
         private bool m_IsOwnCopy;
 
-        public bool enabled { get; set; } = true;
+        public bool enabled { get; set; }
 
         public Material sharedMaterial
         {
@@ -38,7 +38,6 @@ namespace UnityEngine
                 }
                 return m_SharedMaterial;
             }
-            set { sharedMaterial = value; }
         }
     }
 

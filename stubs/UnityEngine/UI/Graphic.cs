@@ -36,15 +36,9 @@ namespace UnityEngine.UI
     /// <summary>A UI image: its sprite and fill amount (0..1).</summary>
     public class Image : Graphic
     {
-        private float m_FillAmount = 1f;
-
         public Sprite sprite { get; set; }
 
-        public float fillAmount
-        {
-            get { return m_FillAmount; }
-            set { m_FillAmount = Mathf.Clamp01(value); }
-        }
+        public float fillAmount { get; set; }
     }
 
     /// <summary>An outline effect around a graphic: its colour.</summary>
@@ -66,8 +60,5 @@ namespace UnityEngine
             get { return m_Alpha; }
             set { m_Alpha = Mathf.Clamp01(value); }
         }
-
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 }

@@ -41,7 +41,6 @@ namespace UnityEngine.Events
     }
 
     /// <summary>An event without arguments.</summary>
-    [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction i_Call) { AddDelegate(i_Call); }
@@ -60,11 +59,9 @@ namespace UnityEngine.Events
     }
 
     /// <summary>An event with one argument.</summary>
-    [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> i_Call) { AddDelegate(i_Call); }
-        public void RemoveListener(UnityAction<T0> i_Call) { RemoveDelegate(i_Call); }
 
         public void Invoke(T0 i_Arg0)
         {
@@ -76,11 +73,9 @@ namespace UnityEngine.Events
     }
 
     /// <summary>An event with two arguments.</summary>
-    [Serializable]
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> i_Call) { AddDelegate(i_Call); }
-        public void RemoveListener(UnityAction<T0, T1> i_Call) { RemoveDelegate(i_Call); }
 
         public void Invoke(T0 i_Arg0, T1 i_Arg1)
         {
