@@ -2,19 +2,25 @@
 namespace UnityEngine
 {
     /// <summary>
-    /// A particle system: nothing is simulated or drawn.
+    /// A particle system's state: playing or not, and the texture-sheet row settings. Nothing is
+    /// simulated or drawn.
     /// </summary>
     public class ParticleSystem : Component
     {
-        /// <summary>The texture-sheet module (its settings are not kept: nothing is drawn).</summary>
+        private int m_RowIndex;
+        private bool m_UseRandomRow;
+
+        public bool isPlaying { get; private set; }
+
+        /// <summary>The texture-sheet module; as in Unity, its setters write through to this system.</summary>
         public TextureSheetAnimationModule textureSheetAnimation
         {
-            get { return new TextureSheetAnimationModule(); }
+            get { return new TextureSheetAnimationModule(this); }
         }
 
-        /// <summary>Starts this system (nothing is simulated).</summary>
         public void Play()
         {
+            isPlaying = true;
         }
 
         public void Emit(int i_Count)
@@ -24,9 +30,24 @@ namespace UnityEngine
         /// <summary>The texture-sheet animation settings of a particle system.</summary>
         public struct TextureSheetAnimationModule
         {
-            public int rowIndex { get; set; }
+            private readonly ParticleSystem m_System;
 
-            public bool useRandomRow { get; set; }
+            internal TextureSheetAnimationModule(ParticleSystem i_System)
+            {
+                m_System = i_System;
+            }
+
+            public int rowIndex
+            {
+                get { return m_System.m_RowIndex; }
+                set { m_System.m_RowIndex = value; }
+            }
+
+            public bool useRandomRow
+            {
+                get { return m_System.m_UseRandomRow; }
+                set { m_System.m_UseRandomRow = value; }
+            }
         }
     }
 }
