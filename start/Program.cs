@@ -30,6 +30,7 @@ public static class Program
                 case "--facebook": Environment.SetEnvironmentVariable("BOWLING_FACEBOOK_ACCOUNT", value); i++; break;
                 case "--googleplay": Environment.SetEnvironmentVariable("BOWLING_GOOGLEPLAY_ACCOUNT", value); i++; break;
                 case "--gamecenter": Environment.SetEnvironmentVariable("BOWLING_GAMECENTER_ACCOUNT", value); i++; break;
+                case "--players": Environment.SetEnvironmentVariable("BOWLING_PLAYERS", value); i++; break;
                 case "--seed": Environment.SetEnvironmentVariable("BOWLING_SEED", value); i++; break;
                 case "--prototypes": scene = PrototypeScene.k_Name; break;
                 default: Console.WriteLine("Unknown option " + i_Args[i]); return 2;
@@ -65,10 +66,30 @@ public static class Program
     public static void Boot(string i_Scene = GameScene.k_Name)
     {
         Engine.Reset();
+        // Other players of the title (NAME:BEST,...), there before this player comes.
+        foreach (string player in (Environment.GetEnvironmentVariable("BOWLING_PLAYERS") ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries))
+        {
+            AddPlayer(player.Split(':')[0], int.Parse(player.Split(':')[1]));
+        }
         SceneManager.Register(GameScene.k_Name, GameScene.Build);
         SceneManager.Register(PrototypeScene.k_Name, PrototypeScene.Build);
         SceneManager.LoadScene(i_Scene);
         Engine.Frame();
+    }
+
+    /// <summary>
+    /// Another player of the title, through the game's own custom-ID login: a display name and a
+    /// best, then the session is left.
+    /// </summary>
+    public static void AddPlayer(string i_Name, int i_Best)
+    {
+        new PlayFabHelper().LoginPlayFab(i_Name, i_Result =>
+        {
+            PlayFabHelper.UpdateDisplayName(i_Name);
+            new PlayFabHelper().UpdatePlayerStatistics(SocialManager.k_LeaderboardName, i_Best);
+        }, null);
+        Engine.RunSeconds(0.1f);
+        PlayFab.PlayFabClientAPI.ForgetAllCredentials();
     }
 
     /// <summary>Runs one typed command and returns what it printed for the player.</summary>

@@ -104,7 +104,7 @@ public class SocialTests : GameTest
         Start();
         for (int i = 1; i <= 7; i++)
         {
-            seedPlayer("P" + i, 21 - i);
+            Program.AddPlayer("P" + i, 21 - i);
         }
         Data.StrikesBest = 10;
         Run("click GooglePlayLoginButton", "wait 5");
@@ -122,8 +122,8 @@ public class SocialTests : GameTest
     {
         StandIn.GooglePlayAccount = "Noa";
         Start();
-        seedPlayer("דנה לוי", 9);
-        seedPlayer("Dana דנה", 8);
+        Program.AddPlayer("דנה לוי", 9);
+        Program.AddPlayer("Dana דנה", 8);
         Run("click GooglePlayLoginButton", "wait 5");
 
         Assert.Equal(new[] { "1 יול הנד 9", "2 Dana דנה 8", "3 Noa 0" }, rows().Take(3));
@@ -174,18 +174,6 @@ public class SocialTests : GameTest
     {
         new PlayFabHelper().UpdatePlayerStatistics(k_Best, i_Value);
         Run("wait 0.1");
-    }
-
-    // Another player of the title: the custom-ID login, a display name and a best.
-    private void seedPlayer(string i_Name, int i_Best)
-    {
-        new PlayFabHelper().LoginPlayFab(i_Name, i_Result =>
-        {
-            PlayFabHelper.UpdateDisplayName(i_Name);
-            new PlayFabHelper().UpdatePlayerStatistics(k_Best, i_Best);
-        }, null);
-        Run("wait 0.1");
-        PlayFabClientAPI.ForgetAllCredentials();
     }
 
     private static LeaderboardUpdaterItem row(int i_Number)
