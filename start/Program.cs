@@ -197,11 +197,11 @@ public static class Program
     }
 
     /// <summary>Finds a live object by name or by a path of names, active or not.</summary>
-    public static GameObject Find(string i_Name)
+    public static GameObject Find(string i_Name, Func<Transform, bool> i_Filter = null)
     {
         string[] path = i_Name.Split('/');
         return UnityEngine.Object.FindObjectsOfType<Transform>(true)
-            .Where(t => t.name == path[path.Length - 1] && matchesPath(t, path))
+            .Where(t => t.name == path[path.Length - 1] && matchesPath(t, path) && (i_Filter == null || i_Filter(t)))
             .OrderByDescending(t => t.gameObject.activeInHierarchy)
             .Select(t => t.gameObject)
             .FirstOrDefault();
@@ -223,7 +223,7 @@ public static class Program
 
     private static string click(string i_Name)
     {
-        GameObject target = Find(i_Name);
+        GameObject target = Find(i_Name, t => t.GetComponent<Button>() != null);
         Button button = target != null ? target.GetComponent<Button>() : null;
         if (button == null)
         {
@@ -261,7 +261,7 @@ public static class Program
             MethodInfo method = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .Where(m => m.Name == i_Method).OrderByDescending(m => m.GetParameters().Length)
                 .FirstOrDefault(m => m.GetParameters().Length == (i_Argument == null ? 0 : 1) || m.GetParameters().Length == 2 && words.Length == 2
-                    || i_Argument == null && m.GetParameters().All(p => p.IsOptional));
+                    || m.GetParameters().Count(p => !p.IsOptional) <= (i_Argument == null ? 0 : 1) && m.GetParameters().Length > 1);
             if (method != null)
             {
                 // A generic method takes the typed text as it is: a string.
@@ -269,8 +269,8 @@ public static class Program
                 {
                     method = method.MakeGenericMethod(method.GetGenericArguments().Select(t => typeof(string)).ToArray());
                 }
-                string[] values = method.GetParameters().Length == 2 ? words : new[] { i_Argument };
-                object[] arguments = method.GetParameters().Select((p, i) => i_Argument == null ? p.DefaultValue : convert(values[i], p.ParameterType)).ToArray();
+                string[] values = method.GetParameters().Length == 2 && words.Length == 2 ? words : i_Argument == null ? new string[0] : new[] { i_Argument };
+                object[] arguments = method.GetParameters().Select((p, i) => i < values.Length ? convert(values[i], p.ParameterType) : p.DefaultValue).ToArray();
                 object result = method.Invoke(script, arguments);
                 Engine.Frame();
                 if (result is System.Collections.IEnumerable items && !(result is string))
