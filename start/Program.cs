@@ -260,8 +260,8 @@ public static class Program
             string[] words = i_Argument == null ? new string[0] : i_Argument.Split(' ', 2);
             MethodInfo method = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .Where(m => m.Name == i_Method).OrderByDescending(m => m.GetParameters().Length)
-                .FirstOrDefault(m => m.GetParameters().Length == (i_Argument == null ? 0 : 1) || m.GetParameters().Length == 2 && words.Length == 2
-                    || m.GetParameters().Count(p => !p.IsOptional) <= (i_Argument == null ? 0 : 1) && m.GetParameters().Length > 1);
+                .FirstOrDefault(m => m.GetParameters().Length == 2 && words.Length == 2
+                    || m.GetParameters().Count(p => !p.IsOptional) <= words.Length && m.GetParameters().Length >= Math.Min(words.Length, 1));
             if (method != null)
             {
                 // A generic method takes the typed text as it is: a string.
