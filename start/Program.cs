@@ -241,14 +241,14 @@ public static class Program
     /// <summary>What an inspector-wired event does: calls a script's method on the object.</summary>
     private static string call(string i_Name, string i_Method, string i_Argument)
     {
+        // Two words go to a method of two parameters (GameManager.Remember KEY VALUE) if there is one.
+        string[] words = i_Argument == null ? new string[0] : i_Argument.Split(' ', 2);
         GameObject target = Find(i_Name);
         MethodInfo staticMethod = typeof(GameManager).Assembly.GetType(i_Name)?.GetMethod(i_Method, BindingFlags.Static | BindingFlags.Public);
         if (target == null && staticMethod != null && staticMethod.GetParameters().Length == (i_Argument == null ? 0 : 1))
         {
             // A static class of the game (e.g. LoginHandler LogOut), as code the scene runs would call it.
-            object result = staticMethod.Invoke(null, staticMethod.GetParameters().Select(p => convert(i_Argument, p.ParameterType)).ToArray());
-            Engine.Frame();
-            return result != null ? result + Environment.NewLine : string.Empty;
+            return invoke(staticMethod, null, words, i_Argument);
         }
         if (target == null)
         {
@@ -256,31 +256,35 @@ public static class Program
         }
         foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
         {
-            // Two words go to a method of two parameters (GameManager.Remember KEY VALUE) if there is one.
-            string[] words = i_Argument == null ? new string[0] : i_Argument.Split(' ', 2);
             MethodInfo method = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .Where(m => m.Name == i_Method).OrderByDescending(m => m.GetParameters().Length)
                 .FirstOrDefault(m => m.GetParameters().Length == 2 && words.Length == 2
                     || m.GetParameters().Count(p => !p.IsOptional) <= words.Length && m.GetParameters().Length >= Math.Min(words.Length, 1));
             if (method != null)
             {
-                // A generic method takes the typed text as it is: a string.
-                if (method.IsGenericMethodDefinition)
-                {
-                    method = method.MakeGenericMethod(method.GetGenericArguments().Select(t => typeof(string)).ToArray());
-                }
-                string[] values = method.GetParameters().Length == 2 && words.Length == 2 ? words : i_Argument == null ? new string[0] : new[] { i_Argument };
-                object[] arguments = method.GetParameters().Select((p, i) => i < values.Length ? convert(values[i], p.ParameterType) : p.DefaultValue).ToArray();
-                object result = method.Invoke(script, arguments);
-                Engine.Frame();
-                if (result is System.Collections.IEnumerable items && !(result is string))
-                {
-                    result = string.Join(" ", items.Cast<object>());
-                }
-                return result != null ? result + Environment.NewLine : string.Empty;
+                return invoke(method, script, words, i_Argument);
             }
         }
         return "No method " + i_Method + " on " + i_Name + Environment.NewLine;
+    }
+
+    /// <summary>Calls the method with the typed words (optional parameters left at their defaults), runs a frame and prints the result.</summary>
+    private static string invoke(MethodInfo i_Method, object i_Target, string[] i_Words, string i_Argument)
+    {
+        // A generic method takes the typed text as it is: a string.
+        if (i_Method.IsGenericMethodDefinition)
+        {
+            i_Method = i_Method.MakeGenericMethod(i_Method.GetGenericArguments().Select(t => typeof(string)).ToArray());
+        }
+        string[] values = i_Method.GetParameters().Length == 2 && i_Words.Length == 2 ? i_Words : i_Argument == null ? new string[0] : new[] { i_Argument };
+        object[] arguments = i_Method.GetParameters().Select((p, i) => i < values.Length ? convert(values[i], p.ParameterType) : p.DefaultValue).ToArray();
+        object result = i_Method.Invoke(i_Target, arguments);
+        Engine.Frame();
+        if (result is System.Collections.IEnumerable items && !(result is string))
+        {
+            result = string.Join(" ", items.Cast<object>());
+        }
+        return result != null ? result + Environment.NewLine : string.Empty;
     }
 
     private static object convert(string i_Value, Type i_Type)

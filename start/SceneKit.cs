@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -40,13 +41,7 @@ public static class SceneKit
     /// <summary>A UI object: its transform is a RectTransform.</summary>
     public static GameObject UI(string i_Name, Transform i_Parent, params Type[] i_Components)
     {
-        GameObject gameObject = Make(i_Name, i_Parent);
-        gameObject.AddComponent<RectTransform>();
-        foreach (Type type in i_Components)
-        {
-            gameObject.AddComponent(type);
-        }
-        return gameObject;
+        return Make(i_Name, i_Parent, new[] { typeof(RectTransform) }.Concat(i_Components).ToArray());
     }
 
     public static Text Label(string i_Name, Transform i_Parent, string i_Text = "")

@@ -80,9 +80,8 @@ public static class ScreenReport
         report.AppendLine(string.Format("State: {0}  Input: {1}  Strikes: {2}  Best: {3}  Diamonds: {4} (this round {5})",
             game.CurrentInputState, game.InputMode, data.CurrentStrikes, data.StrikesBest, data.Diamonds, data.CurrentDiamonds));
         Game lane = game.CurrentGame;
-        Rigidbody ball = lane.BowlingBall.GetComponent<Rigidbody>();
         report.AppendLine(string.Format("Lane {0}: ball at {1} speed {2}", lane.name, vector(lane.BowlingBall.transform.position),
-            ball.velocity.magnitude.ToString("0.00", CultureInfo.InvariantCulture)));
+            lane.BowlingBall.Rigidbody.velocity.magnitude.ToString("0.00", CultureInfo.InvariantCulture)));
         report.AppendLine(string.Format("  look: ball {0}, lane {1}, pins {2}, dots #{3}", shown(lane.BowlingBall.transform), shown(lane.transform.Find("Lanes")),
             lane.PinPool != null ? shown(lane.PinPool.Pins[0].transform) : "-", ColorUtility.ToHtmlStringRGBA(Singleton<TrajectoryDesigner>.Instance.Dots[0].GetComponent<MeshRenderer>().material.color)));
         if (lane.PinPool != null)
