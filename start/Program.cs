@@ -140,7 +140,7 @@ public static class Program
                     return "Unknown command: " + words[0] + Environment.NewLine;
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is TargetInvocationException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is InvalidCastException || e is OverflowException || e is ArgumentException || e is TargetInvocationException)
         {
             return "Bad command: " + i_Line + " (" + (e.InnerException ?? e).Message + ")" + Environment.NewLine;
         }

@@ -103,6 +103,18 @@ public class StoreTests : GameTest
     }
 
     [Fact]
+    public void TypedCommandsCannotMakeAPurchasePaid()
+    {
+        Start();
+        string output = Printed("click OpenStore", "call UnityEngine.Purchasing.StoreStandIn ApproveNextPurchaseForTest", "click 500_diamonds");
+        Assert.Contains("Store: purchase of 500_diamonds declined (unpaid)", output);
+        Assert.StartsWith("Bad command", Run("call IAPManager OnPurchaseComplete 150_diamonds"));
+        Assert.Equal(0, Data.Diamonds);
+        Assert.False(Data.IsAllUnlocked || Data.IsNoAds);
+        Assert.Contains("State: StartScreen", Run("screen"));
+    }
+
+    [Fact]
     public void RemoteFlagsChooseTheAdNetworks()
     {
         startWithRemote("{\"IsBannerEnabled\": true, \"IsInterstitialEnabled\": true, \"AppLovinBannerEnabled\": true, \"AppLovinInterstitialEnabled\": true, \"AppLovinVideosEnabled\": true}");

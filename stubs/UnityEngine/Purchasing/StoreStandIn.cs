@@ -1,5 +1,6 @@
 // Stand-in store: not part of Unity IAP. It answers every purchase UNPAID (PaymentDeclined). Only a test's own call,
-// ApproveNextPurchaseForTest, makes the next single purchase answer paid; no setting or start option can.
+// ApproveNextPurchaseForTest (internal, visible to the test project alone), makes the next single purchase answer paid;
+// no setting, start option or typed command can.
 namespace UnityEngine.Purchasing
 {
     public static class StoreStandIn
@@ -14,7 +15,7 @@ namespace UnityEngine.Purchasing
         /// <summary>
         /// For tests only: the next purchase (one) is paid.
         /// </summary>
-        public static void ApproveNextPurchaseForTest()
+        internal static void ApproveNextPurchaseForTest()
         {
             s_ApproveNext = true;
         }
