@@ -148,14 +148,21 @@ public class SocialTests : GameTest
     {
         StandIn.GooglePlayAccount = "Noa";
         Start();
+        for (int i = 1; i <= 5; i++)
+        {
+            Program.AddPlayer("P" + i, i);
+        }
         Run("click GooglePlayLoginButton", "wait 5", "click Avatar3");
         Assert.True(Data.IsAvatarUnlocked("Avatar3"));
         Assert.NotEqual("Avatar3", profilePicture().name);
 
-        Run("click Avatar3", "click CloseLeaderBoard");
+        Run("click Avatar3");
+        Assert.Equal("Avatar3", row(6).ProfileImage.sprite.name);
+        Run("click CloseLeaderBoard");
         Assert.Equal("Avatar3", profilePicture().name);
         Run("click OpenLeaderBoard", "click Avatar2");
         Assert.Equal("Avatar2", Data.GetString(eDataTypeString.AvatarName, string.Empty));
+        Assert.Equal("Avatar2", row(6).ProfileImage.sprite.name);
 
         // A new launch starts from the asset's own sprite; the saved pick must replace it.
         Program.Find("ProfileAvatar").GetComponent<Avatar>().AvatarImage.Sprite = Program.Find("Avatar1").GetComponent<Image>().sprite;

@@ -28,6 +28,16 @@ public class LeaderboardUpdater : MonoBehaviour
     private bool m_IsFinishedLoading;
     private LeaderboardUpdaterItem m_LoggedPlayerLeaderboardItem;
 
+    void Awake()
+    {
+        AvatarImageCurrent.OnImageChanged += UpdatePlayerAvatar;
+    }
+
+    void OnDestroy()
+    {
+        AvatarImageCurrent.OnImageChanged -= UpdatePlayerAvatar;
+    }
+
     void OnEnable()
     {
         LoadingText.gameObject.SetActive(true);
