@@ -169,6 +169,7 @@ public class ToolsTests : GameTest
     {
         Start();
         Assert.Equal(0.95f, Program.Find("Title").transform.localScale.x, 3);
+        Assert.Equal(new Vector3(1.3f, 2.415f, 1.59f), Singleton<CameraManager>.Instance.StrikesParticles.transform.position);
         Assert.Equal(-157.5f, find<RectTransform>("PauseButton").anchoredPosition.y, 3);
         Assert.False(Program.Find("GameCenterLoginButton").activeSelf);
         Data.StrikesBest = 1;

@@ -31,6 +31,12 @@ public class CameraManager : Singleton<CameraManager>
         }
     }
 
+    /// <summary>The starting view (CameraType) applied as the switch applies it.</summary>
+    private void Start()
+    {
+        SetCameraType(CameraType);
+    }
+
     public void SwitchBgColor()
     {
         if (BgColors.Length == 0)
