@@ -100,6 +100,10 @@ public class RoundTests : GameTest
         Assert.Equal(GameInputState.WaitingInput, Game.CurrentInputState);
         Assert.Equal(1, Data.TotalVideosWatched);
         Assert.Equal(pinsDown, Game.CurrentGame.PinPool.Pins.Count(p => p.IsDown));
+        // The diamonds the first straight ball collected stay collected.
+        int diamondsBefore = Data.Diamonds;
+        playStraight();
+        Assert.Equal(diamondsBefore, Data.Diamonds);
     }
 
     [Fact]

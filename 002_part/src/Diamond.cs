@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// A diamond on the lane, collected once by the ball in play (trigger): the value goes to the
-/// player's diamonds with a pickup sound and a floating text. It stays hidden until the lane's Init.
+/// player's diamonds with a pickup sound and a floating text. It stays hidden until a level is laid
+/// out on the lane (the gift lane: until its Init).
 /// </summary>
 public class Diamond : MonoBehaviour
 {

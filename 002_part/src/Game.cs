@@ -66,7 +66,8 @@ public class Game : MonoBehaviour
 
     /// <summary>
     /// Sets the lane up for a shot: the ball back on its start (tagged, kinematic until played),
-    /// the diamonds collected here shown again, the aim preview on. Pins already down stay down.
+    /// the aim preview on. Pins already down and diamonds collected stay so, except on the gift
+    /// lane (no pin pool, no level laid out), whose collected diamonds are shown again.
     /// </summary>
     public void Init()
     {
@@ -75,7 +76,7 @@ public class Game : MonoBehaviour
 
         foreach (Diamond diamond in Diamonds1)
         {
-            if (diamond.IsCollected)
+            if (diamond.IsCollected && PinPool == null)
             {
                 diamond.Show();
             }
@@ -83,7 +84,7 @@ public class Game : MonoBehaviour
 
         foreach (Diamond diamond in Diamonds2)
         {
-            if (diamond.IsCollected)
+            if (diamond.IsCollected && PinPool == null)
             {
                 diamond.Show();
             }
