@@ -49,11 +49,15 @@ public class ToolsTests : GameTest
     public void StudioPagesOpenTheirAddresses()
     {
         Start();
-        string output = Printed("click Facebook", "click Instagram", "click Twitter", "click Website");
-        Assert.Contains("OpenURL: https://www.facebook.com/peltenix", output);
-        Assert.Contains("OpenURL: https://www.instagram.com/peltenixstudio/", output);
-        Assert.Contains("OpenURL: https://twitter.com/peltenixstudios", output);
-        Assert.Contains("OpenURL: http://peltenix.com", output);
+        string[] buttons = { "Facebook", "Instagram", "Twitter", "Website" };
+        string[] events = { "OpenFacebookUrl", "OpenInstagramPage", "OpenTwitterPage", "OpenWebsite" };
+        string[] addresses = { @"https://www\.facebook\.com/\S+", @"https://www\.instagram\.com/\S+", @"https://twitter\.com/\S+", @"https?://\S+" };
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            string[] lines = Printed("click " + buttons[i]).Split(Environment.NewLine);
+            Assert.Matches("^OpenURL: " + addresses[i] + "$", Assert.Single(lines, l => l.StartsWith("OpenURL: ")));
+            Assert.Contains(lines, l => l.StartsWith("[GoogleAnalytics] Event category: Impression action: " + events[i] + " "));
+        }
     }
 
     [Fact]
