@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -245,7 +246,7 @@ public static class Program
         string[] words = i_Argument == null ? new string[0] : i_Argument.Split(' ', 2);
         GameObject target = Find(i_Name);
         MethodInfo staticMethod = typeof(GameManager).Assembly.GetType(i_Name)?.GetMethod(i_Method, BindingFlags.Static | BindingFlags.Public);
-        if (target == null && staticMethod != null && staticMethod.GetParameters().Length == (i_Argument == null ? 0 : 1))
+        if (target == null && staticMethod != null && !i_Method.StartsWith("set_") && staticMethod.GetParameters().Length == (i_Argument == null ? 0 : 1))
         {
             // A static class of the game (e.g. LoginHandler LogOut), as code the scene runs would call it.
             return invoke(staticMethod, null, words, i_Argument);
@@ -257,7 +258,9 @@ public static class Program
         foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
         {
             MethodInfo method = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .Where(m => m.Name == i_Method).OrderByDescending(m => m.GetParameters().Length)
+                // A property's setter and DataManager's saving, adding and setting write the player's data: the store's and the shop's work, not an inspector event's.
+                .Where(m => m.Name == i_Method && !m.Name.StartsWith("set_") && !(script is DataManager && Regex.IsMatch(m.Name, "^(Save|Add|Set|TrySet)")))
+                .OrderByDescending(m => m.GetParameters().Length)
                 .FirstOrDefault(m => m.GetParameters().Length == 2 && words.Length == 2
                     || m.GetParameters().Count(p => !p.IsOptional) <= words.Length && m.GetParameters().Length >= Math.Min(words.Length, 1));
             if (method != null)

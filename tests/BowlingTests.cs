@@ -19,7 +19,8 @@ public class BowlingTests : GameTest
     {
         Start();
         Game first = Game.CurrentGame;
-        Run("tap 540 600", "wait 1", "call DataManager SetLevels 6");
+        Run("tap 540 600", "wait 1");
+        Data.SetLevels(6);
         Assert.Equal(0f, Singleton<GUIManager>.Instance.Title.color.a);
         Assert.True(Singleton<GUIManager>.Instance.FlyIn.gameObject.activeSelf);
 

@@ -109,6 +109,11 @@ public class StoreTests : GameTest
         string output = Printed("click OpenStore", "call UnityEngine.Purchasing.StoreStandIn ApproveNextPurchaseForTest", "click 500_diamonds");
         Assert.Contains("Store: purchase of 500_diamonds declined (unpaid)", output);
         Assert.StartsWith("Bad command", Run("call IAPManager OnPurchaseComplete 150_diamonds"));
+        foreach (string write in new[] { "set_IsNoAds True", "SaveInt Diamonds 900", "SaveUnique Galaxy", "AddDiamonds 500", "TrySetStrikesHighScore" })
+        {
+            Assert.StartsWith("No method", Run("call DataManager " + write));
+        }
+        Assert.False(Data.LoadUnique("Galaxy"));
         Assert.Equal(0, Data.Diamonds);
         Assert.False(Data.IsAllUnlocked || Data.IsNoAds);
         Assert.Contains("State: StartScreen", Run("screen"));
