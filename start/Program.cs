@@ -245,8 +245,13 @@ public static class Program
         // Two words go to a method of two parameters (GameManager.Remember KEY VALUE) if there is one.
         string[] words = i_Argument == null ? new string[0] : i_Argument.Split(' ', 2);
         GameObject target = Find(i_Name);
+        // A property's setter and DataManager's saving, adding and setting write the player's data: the store's and the shop's work, not an inspector event's.
+        if (i_Method.StartsWith("set_") || target?.GetComponent<DataManager>() != null && Regex.IsMatch(i_Method, "^(Save|Add|Set|TrySet)"))
+        {
+            return "No method " + i_Method + " on " + i_Name + Environment.NewLine;
+        }
         MethodInfo staticMethod = typeof(GameManager).Assembly.GetType(i_Name)?.GetMethod(i_Method, BindingFlags.Static | BindingFlags.Public);
-        if (target == null && staticMethod != null && !i_Method.StartsWith("set_") && staticMethod.GetParameters().Length == (i_Argument == null ? 0 : 1))
+        if (target == null && staticMethod != null && staticMethod.GetParameters().Length == (i_Argument == null ? 0 : 1))
         {
             // A static class of the game (e.g. LoginHandler LogOut), as code the scene runs would call it.
             return invoke(staticMethod, null, words, i_Argument);
@@ -258,9 +263,7 @@ public static class Program
         foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
         {
             MethodInfo method = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                // A property's setter and DataManager's saving, adding and setting write the player's data: the store's and the shop's work, not an inspector event's.
-                .Where(m => m.Name == i_Method && !m.Name.StartsWith("set_") && !(script is DataManager && Regex.IsMatch(m.Name, "^(Save|Add|Set|TrySet)")))
-                .OrderByDescending(m => m.GetParameters().Length)
+                .Where(m => m.Name == i_Method).OrderByDescending(m => m.GetParameters().Length)
                 .FirstOrDefault(m => m.GetParameters().Length == 2 && words.Length == 2
                     || m.GetParameters().Count(p => !p.IsOptional) <= words.Length && m.GetParameters().Length >= Math.Min(words.Length, 1));
             if (method != null)
