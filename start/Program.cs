@@ -239,7 +239,7 @@ public static class Program
         return string.Empty;
     }
 
-    /// <summary>What an inspector-wired event does: calls a script's method on the object.</summary>
+    /// <summary>What an inspector-wired event does: calls a script's public method on the object.</summary>
     private static string call(string i_Name, string i_Method, string i_Argument)
     {
         // Two words go to a method of two parameters (GameManager.Remember KEY VALUE) if there is one.
@@ -262,7 +262,7 @@ public static class Program
         }
         foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
         {
-            MethodInfo method = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            MethodInfo method = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                 .Where(m => m.Name == i_Method).OrderByDescending(m => m.GetParameters().Length)
                 .FirstOrDefault(m => m.GetParameters().Length == 2 && words.Length == 2
                     || m.GetParameters().Count(p => !p.IsOptional) <= words.Length && m.GetParameters().Length >= Math.Min(words.Length, 1));
@@ -298,6 +298,11 @@ public static class Program
         if (i_Type.IsEnum)
         {
             return Enum.Parse(i_Type, i_Value);
+        }
+        // An inspector event's number (a price, a count) is the scene's own: a typed one is not taken.
+        if (Type.GetTypeCode(i_Type) >= TypeCode.SByte && Type.GetTypeCode(i_Type) <= TypeCode.Decimal)
+        {
+            throw new FormatException("a number parameter takes no typed value");
         }
         return Convert.ChangeType(i_Value, i_Type, CultureInfo.InvariantCulture);
     }

@@ -109,12 +109,15 @@ public class StoreTests : GameTest
         string output = Printed("click OpenStore", "call UnityEngine.Purchasing.StoreStandIn ApproveNextPurchaseForTest", "click 500_diamonds");
         Assert.Contains("Store: purchase of 500_diamonds declined (unpaid)", output);
         Assert.StartsWith("Bad command", Run("call IAPManager OnPurchaseComplete 150_diamonds"));
+        Assert.StartsWith("Bad command", Run("call Canvas ContinueGameUIWithDiamonds -500"));
+        Assert.StartsWith("No method", Run("call Balls/Fire SelectThis"));
         foreach (string write in new[] { "set_IsNoAds True", "SaveInt Diamonds 900", "SaveUnique Galaxy", "AddDiamonds 500", "TrySetStrikesHighScore" })
         {
             Assert.StartsWith("No method", Run("call DataManager " + write));
         }
         Assert.False(Data.LoadUnique("Galaxy"));
         Assert.Equal(0, Data.Diamonds);
+        Assert.Equal("Classic", Data.GetString(eDataTypeString.CurrBallSelected));
         Assert.False(Data.IsAllUnlocked || Data.IsNoAds);
         Assert.Contains("State: StartScreen", Run("screen"));
     }
@@ -126,7 +129,8 @@ public class StoreTests : GameTest
         Assert.Null(Ads.Banner);
         Assert.Contains("Ad: AppLovin interstitial shown", Printed(() => Run("call AdsManager ShowInterstitial")));
         Assert.Equal("AppLovin muted", rewardVideo());
-        Run("call AppLovinEventsListener onAppLovinEventReceived LOADBANNERFAILED");
+        GameObject.Find("AppLovinEventsListener").SendMessage("onAppLovinEventReceived", "LOADBANNERFAILED");
+        Engine.Frame();
         Assert.True(Ads.Banner.IsLoaded());
         Run("click CrossPromotion");
         Assert.True(Ads.CrossPromotionAd.activeSelf);
