@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -239,31 +238,37 @@ public static class Program
         return string.Empty;
     }
 
-    /// <summary>What an inspector-wired event does: calls a script's public method on the object.</summary>
+    /// <summary>The game's public calls that no screen and no script makes.</summary>
+    private static readonly string[] k_UncalledMethods = { "LevelManager.ResetPrevLevel", "DataManager.Clear", "DataManager.GetDataTypesInt", "DataManager.GetDataTypesString", "DataManager.GetAvatars", "GameManager.Remember", "LoginHandler.LogOut" };
+
+    /// <summary>An editor button ([ContextMenu] or EasyEditor's [Inspector]) or one of the uncalled public calls.</summary>
+    private static bool isCallable(MethodInfo i_Method)
+    {
+        return i_Method.IsDefined(typeof(ContextMenu)) || i_Method.IsDefined(typeof(EasyEditor.InspectorAttribute))
+            || k_UncalledMethods.Contains(i_Method.DeclaringType.Name + "." + i_Method.Name);
+    }
+
+    /// <summary>Calls an editor button or one of the game's uncalled public calls on the object.</summary>
     private static string call(string i_Name, string i_Method, string i_Argument)
     {
         // Two words go to a method of two parameters (GameManager.Remember KEY VALUE) if there is one.
         string[] words = i_Argument == null ? new string[0] : i_Argument.Split(' ', 2);
         GameObject target = Find(i_Name);
-        // A property's setter and DataManager's saving, adding and setting write the player's data: the store's and the shop's work, not an inspector event's.
-        if (i_Method.StartsWith("set_") || target?.GetComponent<DataManager>() != null && Regex.IsMatch(i_Method, "^(Save|Add|Set|TrySet)"))
-        {
-            return "No method " + i_Method + " on " + i_Name + Environment.NewLine;
-        }
-        MethodInfo staticMethod = typeof(GameManager).Assembly.GetType(i_Name)?.GetMethod(i_Method, BindingFlags.Static | BindingFlags.Public);
-        if (target == null && staticMethod != null && staticMethod.GetParameters().Length == (i_Argument == null ? 0 : 1))
+        Type staticClass = typeof(GameManager).Assembly.GetType(i_Name);
+        MethodInfo staticMethod = staticClass?.GetMethod(i_Method, BindingFlags.Static | BindingFlags.Public);
+        if (target == null && staticMethod != null && isCallable(staticMethod) && staticMethod.GetParameters().Length == (i_Argument == null ? 0 : 1))
         {
             // A static class of the game (e.g. LoginHandler LogOut), as code the scene runs would call it.
             return invoke(staticMethod, null, words, i_Argument);
         }
         if (target == null)
         {
-            return "No object named " + i_Name + Environment.NewLine;
+            return (staticClass != null ? "No method " + i_Method + " on " : "No object named ") + i_Name + Environment.NewLine;
         }
         foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
         {
             MethodInfo method = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                .Where(m => m.Name == i_Method).OrderByDescending(m => m.GetParameters().Length)
+                .Where(m => m.Name == i_Method && isCallable(m)).OrderByDescending(m => m.GetParameters().Length)
                 .FirstOrDefault(m => m.GetParameters().Length == 2 && words.Length == 2
                     || m.GetParameters().Count(p => !p.IsOptional) <= words.Length && m.GetParameters().Length >= Math.Min(words.Length, 1));
             if (method != null)
@@ -298,11 +303,6 @@ public static class Program
         if (i_Type.IsEnum)
         {
             return Enum.Parse(i_Type, i_Value);
-        }
-        // An inspector event's number (a price, a count) is the scene's own: a typed one is not taken.
-        if (Type.GetTypeCode(i_Type) >= TypeCode.SByte && Type.GetTypeCode(i_Type) <= TypeCode.Decimal)
-        {
-            throw new FormatException("a number parameter takes no typed value");
         }
         return Convert.ChangeType(i_Value, i_Type, CultureInfo.InvariantCulture);
     }

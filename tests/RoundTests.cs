@@ -170,12 +170,12 @@ public class RoundTests : GameTest
     {
         startPlayer(0, "{\"IsInterstitialEnabled\": true, \"GameOverRoundsInterstitial\": 2, \"GameStrikesInterstitial\": 2}");
         Run("wait 2");
-        Assert.DoesNotContain("interstitial", Printed("call GameManager GameOverNoContinue"));
-        Assert.Contains("Ad: AdMob interstitial", Printed("call GameManager GameOverNoContinue"));
+        Assert.DoesNotContain("interstitial", Printed(() => { Game.GameOverNoContinue(); Engine.Frame(); }));
+        Assert.Contains("Ad: AdMob interstitial", Printed(() => { Game.GameOverNoContinue(); Engine.Frame(); }));
 
         Data.CurrentStrikes = 1;
-        Assert.DoesNotContain("interstitial", Printed("call GameManager LevelComplete"));
+        Assert.DoesNotContain("interstitial", Printed(() => { Game.LevelComplete(); Engine.Frame(); }));
         Data.CurrentStrikes = 2;
-        Assert.Contains("Ad: AdMob interstitial", Printed("call GameManager LevelComplete"));
+        Assert.Contains("Ad: AdMob interstitial", Printed(() => { Game.LevelComplete(); Engine.Frame(); }));
     }
 }

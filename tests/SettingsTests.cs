@@ -110,7 +110,8 @@ public class SettingsTests : GameTest
         }
         GameManager.s_IsSocialLoginDismissed = true;
         Data.CurrentGameRounds = 11;
-        Run("call GameManager RestartGame", "wait 1.5");
+        Game.RestartGame();
+        Run("wait 1.5");
         return Gui.Screens.RateUs.activeSelf;
     }
 

@@ -88,7 +88,8 @@ public class SocialTests : GameTest
         StandIn.Platform = RuntimePlatform.IPhonePlayer;
         StandIn.GameCenterAccount = "Kai";
         Start();
-        Run("call Canvas ShowSocialLogin", "click LoginGameCenter", "wait 5");
+        Singleton<GUIManager>.Instance.ShowSocialLogin();
+        Run("click LoginGameCenter", "wait 5");
         Assert.Equal("Kai", Data.GameCenterUserName);
 
         Start();

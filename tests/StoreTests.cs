@@ -33,7 +33,9 @@ public class StoreTests : GameTest
         Assert.Equal(10, Data.Diamonds);
         string look = "look: ball Fire, lane Neon, pins Gold, dots #FF00FFFF";
         Assert.Contains(look, Run("screen"));
-        Run("tap 540 600", "call GameManager LevelComplete", "wait 3");
+        Run("tap 540 600");
+        Game.LevelComplete();
+        Run("wait 3");
         Assert.Equal("GameB", Game.CurrentGame.name);
         Assert.Contains(look, Run("screen"));
 
@@ -108,12 +110,10 @@ public class StoreTests : GameTest
         Start();
         string output = Printed("click OpenStore", "call UnityEngine.Purchasing.StoreStandIn ApproveNextPurchaseForTest", "click 500_diamonds");
         Assert.Contains("Store: purchase of 500_diamonds declined (unpaid)", output);
-        Assert.StartsWith("Bad command", Run("call IAPManager OnPurchaseComplete 150_diamonds"));
-        Assert.StartsWith("Bad command", Run("call Canvas ContinueGameUIWithDiamonds -500"));
-        Assert.StartsWith("No method", Run("call Balls/Fire SelectThis"));
-        foreach (string write in new[] { "set_IsNoAds True", "SaveInt Diamonds 900", "SaveUnique Galaxy", "AddDiamonds 500", "TrySetStrikesHighScore" })
+        foreach (string call in new[] { "IAPManager OnPurchaseComplete 150_diamonds", "Canvas ContinueGameUIWithDiamonds -500", "Balls/Fire SelectThis", "BowlingBall ChooseBall Galaxy", "AdsManager DestroyAds",
+            "DataManager set_IsNoAds True", "DataManager SaveInt Diamonds 900", "DataManager SaveUnique Galaxy", "DataManager AddDiamonds 500", "DataManager TrySetStrikesHighScore" })
         {
-            Assert.StartsWith("No method", Run("call DataManager " + write));
+            Assert.StartsWith("No method", Run("call " + call));
         }
         Assert.False(Data.LoadUnique("Galaxy"));
         Assert.Equal(0, Data.Diamonds);
@@ -127,7 +127,7 @@ public class StoreTests : GameTest
     {
         startWithRemote("{\"IsBannerEnabled\": true, \"IsInterstitialEnabled\": true, \"AppLovinBannerEnabled\": true, \"AppLovinInterstitialEnabled\": true, \"AppLovinVideosEnabled\": true}");
         Assert.Null(Ads.Banner);
-        Assert.Contains("Ad: AppLovin interstitial shown", Printed(() => Run("call AdsManager ShowInterstitial")));
+        Assert.Contains("Ad: AppLovin interstitial shown", Printed(() => { Ads.ShowInterstitial(); Engine.Frame(); }));
         Assert.Equal("AppLovin muted", rewardVideo());
         GameObject.Find("AppLovinEventsListener").SendMessage("onAppLovinEventReceived", "LOADBANNERFAILED");
         Engine.Frame();
@@ -137,7 +137,7 @@ public class StoreTests : GameTest
 
         startWithRemote("{\"IsBannerEnabled\": true, \"IsInterstitialEnabled\": true, \"UnityAdsVideosEnabled\": false}");
         Assert.True(Ads.Banner.IsLoaded());
-        Assert.Contains("Ad: AdMob interstitial", Printed(() => Run("call AdsManager ShowInterstitial")));
+        Assert.Contains("Ad: AdMob interstitial", Printed(() => { Ads.ShowInterstitial(); Engine.Frame(); }));
         Assert.StartsWith("AdMob-RewardVideo", rewardVideo());
 
         startWithRemote("{}");
@@ -151,7 +151,8 @@ public class StoreTests : GameTest
     public void MusicIsMutedOnlyWhileAnAdShows()
     {
         startWithRemote("{\"IsInterstitialEnabled\": true, \"AppLovinVideosEnabled\": true}");
-        Run("call AdsManager ShowInterstitial");
+        Ads.ShowInterstitial();
+        Engine.Frame();
         Assert.Equal("AppLovin muted", rewardVideo());
         Assert.False(Data.IsMusicMuted || Singleton<SoundManager>.Instance.MusicSource.mute);
 
