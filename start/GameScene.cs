@@ -101,6 +101,11 @@ public static class GameScene
         ads.InterstitialPlaceIDAndroid = "admob-interstitial";
         ads.RewardVideoPlaceIdAndroid = "admob-reward";
         ads.UnityRewardPlaceIDAndroid = "rewardedVideo";
+        ads.AppIdIOS = "admob-app-ios";
+        ads.BannerPlaceIdIOS = "admob-banner-ios";
+        ads.InterstitialPlaceIdIOS = "admob-interstitial-ios";
+        ads.RewardVideoPlaceIdIOS = "admob-reward-ios";
+        ads.UnityRewardPlaceIdIOS = "rewardedVideo-ios";
         ads.CrossPromotionAd = Make("CrossPromotionAd", adsObject.transform);
         ads.CrossPromotionAd.SetActive(false);
         i_Roots.Add(adsObject);

@@ -153,12 +153,6 @@ public static class Program
 
     private static void press(float i_X, float i_Y)
     {
-        // The trajectory prototypes read a press in FixedUpdate: it lands on a frame with a fixed step.
-        float next = Time.time + 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
-        if (SceneManager.GetActiveScene().name == PrototypeScene.k_Name && Mathf.Floor(next / Time.fixedDeltaTime + 0.05f) == Mathf.Floor(Time.time / Time.fixedDeltaTime + 0.05f))
-        {
-            Engine.Frame();
-        }
         Input.SetMousePosition(new Vector3(i_X, i_Y, 0f));
         Input.PressMouse(0);
         foreach (TouchSurface surface in UnityEngine.Object.FindObjectsOfType<TouchSurface>())

@@ -88,6 +88,7 @@ public class SocialTests : GameTest
         StandIn.Platform = RuntimePlatform.IPhonePlayer;
         StandIn.GameCenterAccount = "Kai";
         Start();
+        Assert.False(Program.Find("GooglePlayLoginButton").activeSelf);
         Singleton<GUIManager>.Instance.ShowSocialLogin();
         Run("click LoginGameCenter", "wait 5");
         Assert.Equal("Kai", Data.GameCenterUserName);

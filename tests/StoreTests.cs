@@ -145,6 +145,11 @@ public class StoreTests : GameTest
         Assert.Null(Ads.Interstitial);
         Assert.Equal("UnityAds muted", rewardVideo());
         Assert.False(Data.IsMusicMuted || Singleton<SoundManager>.Instance.MusicSource.mute);
+
+        // On an iPhone the AdMob ads ask for the iOS ad units.
+        StandIn.Platform = RuntimePlatform.IPhonePlayer;
+        Assert.Contains("Ad: AdMob banner admob-banner-ios", Printed(() => startWithRemote("{\"IsBannerEnabled\": true, \"IsInterstitialEnabled\": true}")));
+        Assert.Contains("Ad: AdMob interstitial admob-interstitial-ios", Printed(() => { Ads.ShowInterstitial(); Engine.Frame(); }));
     }
 
     [Fact]

@@ -152,20 +152,25 @@ public class ToolsTests : GameTest
         LineRenderer path2 = find<LineRenderer>("Simulation2");
         LineRenderer path3 = find<LineRenderer>("Simulation3");
         LineRenderer path4 = find<LineRenderer>("Simulation4");
-        Assert.Equal(500, path2.positionCount);
+        // The path ends where it drops below the floor: no point is left behind at the origin.
+        Assert.True(path2.GetPosition(path2.positionCount - 1).z > path2.GetPosition(10).z);
         Assert.True(path2.GetPosition(10).z > path2.GetPosition(0).z);
         Assert.True(path3.positionCount > 5 && path3.GetPosition(path3.positionCount - 1).z > 1f);
 
-        // The next frame runs no fixed step: the tap still launches the balls.
-        Run("wait 0.08", "tap 540 900", "wait 0.5");
+        // The next frame runs no fixed step: the tap still launches the balls, the hand-driven one along its path.
+        Run("wait 0.08", "tap 540 900", "wait 0.15");
+        Assert.InRange(path2.transform.position.z, path2.GetPosition(0).z, path2.GetPosition(path2.positionCount - 1).z);
+        Run("wait 0.41");
         foreach (LineRenderer ball in new[] { path2, path3, path4 })
         {
             Assert.True(ball.transform.position.z > 0.5f, ball.name);
         }
         Assert.Equal(2, path4.positionCount);
-        Run("key O");
+        float launched = path4.transform.position.z;
+        // The O key too is pressed on a frame with no fixed step.
+        Run("key O", "wait 0.05");
         Assert.True(path4.positionCount > 100);
-        Assert.True(path4.GetPosition(0).z > path4.transform.position.z);
+        Assert.True(path4.GetPosition(0).z > launched);
     }
 
     [Fact]
@@ -207,7 +212,13 @@ public class ToolsTests : GameTest
         Assert.False(pause.activeSelf);
         Assert.Equal(GameInputState.WaitingInput, Game.CurrentInputState);
 
-        Assert.True(Program.Find("SubTitlePulse").transform.localScale.x > 1.01f);
+        GameObject pulse = Program.Find("SubTitlePulse");
+        Assert.True(pulse.transform.localScale.x > 1.01f);
+        // Hidden mid-pulse and shown again, it pulses from its own size.
+        pulse.SetActive(false);
+        pulse.SetActive(true);
+        Run("wait 2");
+        Assert.InRange(pulse.transform.localScale.x, 1.2f, 1.251f);
         Assert.True(Quaternion.Angle(Program.Find("HandPoint").transform.localRotation, Quaternion.identity) > 1f);
         MeshRenderer dot = Singleton<TrajectoryDesigner>.Instance.DotsTutorialParentStage1.GetComponent<DotsTrajectoryBolding>().Renderers[0];
         Outline outline = find<Outline>("Row1");

@@ -70,7 +70,7 @@ public class AdsManager : Singleton<AdsManager>
             // start runs.
             if (!Application.isEditor)
             {
-                MobileAds.Initialize(AppIdAndroid);
+                MobileAds.Initialize(Application.platform == RuntimePlatform.IPhonePlayer ? AppIdIOS : AppIdAndroid);
                 AppLovin.InitializeSdk();
                 // AppLovin events are delivered to the GameObject with this name.
                 AppLovin.SetUnityAdListener("AppLovinEventsListener");
@@ -135,7 +135,7 @@ public class AdsManager : Singleton<AdsManager>
 
     private void RequestAdMobRewardVideo()
     {
-        string placeId = RewardVideoPlaceIdAndroid;
+        string placeId = Application.platform == RuntimePlatform.IPhonePlayer ? RewardVideoPlaceIdIOS : RewardVideoPlaceIdAndroid;
         // Create an empty ad request.
         AdRequest request = new AdRequest.Builder().Build();
 

@@ -2,8 +2,7 @@ using GoogleMobileAds.Api;
 using System;
 
 /// <summary>
-/// Wraps an AdMob bottom banner; the ad unit is always the Android id, the iOS id is stored but not
-/// used.
+/// Wraps an AdMob bottom banner; the ad unit is the Android id, or the iOS id on an iPhone.
 /// </summary>
 public class Banner
 {
@@ -33,7 +32,7 @@ public class Banner
 	{
 		m_PlaceIdAndroid = i_TestAds ? m_DebugAdUnityAndroid : i_PlaceIDAndroid;
 		m_PlaceIdIOS = i_TestAds ? m_DebugAdUnityIOS : i_PlaceIDIos;
-		m_AdUnityId = m_PlaceIdAndroid;
+		m_AdUnityId = UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer ? m_PlaceIdIOS : m_PlaceIdAndroid;
 
 		// The view is created once here and lives until Destroy; later requests reload into the
 		// same view.

@@ -484,7 +484,16 @@ public class DataManager : Singleton<DataManager>
                 m_WasNewHighScoreFired = true;
                 OnStrikesBestHighScore.InvokeSafe(CurrentStrikes);
             }
-            SaveInt(eDataTypeInt.StrikesBest, CurrentStrikes);
+            // A first-ever best is set through StrikesBest, so its listeners hear it; the game
+            // over's check finds nothing new for it.
+            if (StrikesBest == 0)
+            {
+                StrikesBest = CurrentStrikes;
+            }
+            else
+            {
+                SaveInt(eDataTypeInt.StrikesBest, CurrentStrikes);
+            }
         }
     }
 
@@ -693,6 +702,7 @@ public class DataManager : Singleton<DataManager>
             if (!m_DataString.TryGetValue(i_eDataType, out m_DummyString))
             {
                 Debug.LogError(string.Format("Can't get {0} data. Please check your code!!!", i_eDataType));
+                m_DummyString = i_Default;
             }
         }
 

@@ -32,6 +32,8 @@ public class DiamondsUpdater : MonoBehaviour
         int.TryParse(Text.text, out CurrentValue);
         // Negative values become 0; other values are unchanged.
         int EndValue = Mathf.Clamp(i_Value, 0, i_Value);
+        // A count still running from an earlier change stops where it is.
+        DOTween.Kill(this);
 
         // A gain of exactly one shows at once. Any other change counts over Duration, for example
         // 10 up to 50.
@@ -41,7 +43,7 @@ public class DiamondsUpdater : MonoBehaviour
         }
         else
         {
-            DOTween.To(x => Text.text = ((int)x).ToString(), CurrentValue, EndValue, Duration);
+            DOTween.To(x => Text.text = ((int)x).ToString(), CurrentValue, EndValue, Duration).SetId(this);
         }
     }
 }

@@ -191,6 +191,8 @@ public class GameManager : Singleton<GameManager>
     public void LevelComplete(bool i_ShowStrikeParticles = true)
     {
         m_IsPinsHitEnabled = false;
+        // Any completion ends a marked gift round; only reaching the next bonus time marks one again.
+        m_ForceGiftLevelComplete = false;
         // A second strike before the tutorial is done marks the tutorial as finished and hides it.
         if( !Singleton<DataManager>.Instance.HasDoneTutorial && Singleton<DataManager>.Instance.CurrentStrikes >= 2 )
         {

@@ -74,7 +74,9 @@ public class Gift : MonoBehaviour
             if (Glow != null)
             {
                 Glow.enabled = true;
-                // A zero-length fade sets alpha to 1 at once, then it pulses between 1 and 0.6.
+                // A zero-length fade sets alpha to 1 at once, then it pulses between 1 and 0.6; the
+                // pulse of an earlier unlock is stopped first.
+                Glow.DOKill();
                 Glow.DOFade(1, 0);
                 Glow.DOFade(0.6f, 1).SetLoops(-1, LoopType.Yoyo);
             }

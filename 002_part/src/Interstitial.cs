@@ -3,8 +3,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Wraps an AdMob interstitial; the ad unit is always the Android id, and IsLocked blocks new
-/// requests while an ad is showing.
+/// Wraps an AdMob interstitial; the ad unit is the Android id, or the iOS id on an iPhone, and
+/// IsLocked blocks new requests while an ad is showing.
 /// </summary>
 public class Interstitial
 {
@@ -31,7 +31,7 @@ public class Interstitial
 	{
 		m_PlaceIdAndroid = i_TestAds ? m_DebugAdUnityAndroid : i_PlaceIDAndroid;
 		m_PlaceIdIOS = i_TestAds ? m_DebugAdUnityIOS : i_PlaceIDIos;
-		m_AdUnityId = m_PlaceIdAndroid;
+		m_AdUnityId = Application.platform == RuntimePlatform.IPhonePlayer ? m_PlaceIdIOS : m_PlaceIdAndroid;
 	}
 
 
@@ -96,9 +96,9 @@ public class Interstitial
 	{
 		try
 		{
-			// Throws on a null ad if nothing was requested yet; the catch below handles it.
-			UnityEngine.Debug.LogError(String.Format("Show Interstitial, IsLoaded: {0}", m_Interstitial.IsLoaded()));
-			if (m_Interstitial.IsLoaded())
+			// With nothing requested yet there is no ad, which counts as not loaded.
+			UnityEngine.Debug.LogError(String.Format("Show Interstitial, IsLoaded: {0}", IsLoaded()));
+			if (IsLoaded())
 			{
 				IsLocked = true;
 

@@ -107,6 +107,11 @@ public class LeaderboardUpdater : MonoBehaviour
                             // Hidden until SetImage gets a sprite, so an old picture never shows
                             // for a new player.
                             itemUI.ProfileImage.gameObject.SetActive(false);
+                            // A row that now shows another player is no longer the current user's.
+                            if (m_LoggedPlayerLeaderboardItem == itemUI)
+                            {
+                                m_LoggedPlayerLeaderboardItem = null;
+                            }
                             if (itemData.FacebookId != "None")//Facebook
                             {
                                 // Each Facebook image request is delayed by another 0.1 s per row,

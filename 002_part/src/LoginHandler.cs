@@ -54,8 +54,10 @@ public static class LoginHandler
         }
         catch (Exception e)
         {
-            // Only synchronous exceptions are caught; failures inside the async callbacks are not.
+            // Only synchronous exceptions are caught, and they count as a failed sign-in; failures
+            // inside the async callbacks are not caught.
             e.Process("LoginHandler", "Authenticate");
+            i_FailCallback.InvokeSafe();
         }
     }
 

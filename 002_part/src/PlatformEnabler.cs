@@ -8,11 +8,12 @@ public class PlatformEnabler : MonoBehaviour
 
     private void Awake()
     {
-            // The Android flag alone sets the active state of this object and of every listed
-            // object.
-            gameObject.SetActive(Android);
+            // The flag of the running platform (IOS on an iPhone, else Android) sets the active
+            // state of this object and of every listed object.
+            bool isEnabled = Application.platform == RuntimePlatform.IPhonePlayer ? IOS : Android;
+            gameObject.SetActive(isEnabled);
             foreach (GameObject go in GameObjects)
-                go.SetActive(Android);
+                go.SetActive(isEnabled);
 
     }
 }

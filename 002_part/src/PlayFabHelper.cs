@@ -488,9 +488,9 @@ public class PlayFabHelper{
 
                                                     l_LeaderBoards[i] = l_Item;
 
-                                                    // Reads Profile.DisplayName for logging, which
-                                                    // relies on Profile being non-null for every row.
-                                                    Debug.LogError(string.Format("GetLeaderboardTopN: Name: {0} {1}", l_Item.DisplayName, result.Leaderboard[i].Profile.DisplayName));
+                                                    // Logs Profile.DisplayName too; a row without a
+                                                    // profile logs it empty.
+                                                    Debug.LogError(string.Format("GetLeaderboardTopN: Name: {0} {1}", l_Item.DisplayName, result.Leaderboard[i].Profile?.DisplayName));
                                                 }
                                             }
 

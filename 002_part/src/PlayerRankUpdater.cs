@@ -36,8 +36,8 @@ public class PlayerRankUpdater : MonoBehaviour
     private void updateRankText(int i_RankValue)
     {
         m_Text.text = String.Format("#{0}",i_RankValue);
-        // Any rank value, including the one pushed on enable, switches the social icon to logged
-        // in.
-        SocialLoginUI.SetLoggedInIcon(true);
+        // Any rank value, including the one pushed on enable, sets the social icon to whether
+        // PlayFab is signed in.
+        SocialLoginUI.SetLoggedInIcon(LoginHandler.IsPlayFabAuthenticated());
     }
 }

@@ -9,12 +9,24 @@ public class Pulse : MonoBehaviour
     public int Loops = -1;
     public Ease EaseMode = Ease.Linear;
 
+    private Vector3 m_Scale;
+
     void OnEnable()
     {
-        transform.DOScale(transform.localScale * ScaleMultiplier, TimeToMaxSize).SetEase(EaseMode).SetLoops(Loops, LoopType.Yoyo).OnComplete(() =>
+        m_Scale = transform.localScale;
+        transform.DOScale(m_Scale * ScaleMultiplier, TimeToMaxSize).SetEase(EaseMode).SetLoops(Loops, LoopType.Yoyo).OnComplete(() =>
             {
                 if (DisableOnCompletion)
                     gameObject.SetActive(false);
             });
+    }
+
+    /// <summary>
+    /// Stops the pulse and puts the scale back, so the next OnEnable pulses from the same size.
+    /// </summary>
+    void OnDisable()
+    {
+        transform.DOKill();
+        transform.localScale = m_Scale;
     }
 }

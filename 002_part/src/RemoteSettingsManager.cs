@@ -106,7 +106,7 @@ public class RemoteSettingsManager : Singleton<RemoteSettingsManager> {
     {
         base.Awake();
 
-        // Updated is not unsubscribed in OnDisable, unlike sceneLoaded.
+        // Updated is unsubscribed in OnDestroy, sceneLoaded in OnDisable.
         RemoteSettings.Updated += new RemoteSettings.UpdatedEventHandler(RemoteSettingsUpdated);
         SceneManager.sceneLoaded += SceneManager_sceneLoaded;
     }
@@ -116,6 +116,13 @@ public class RemoteSettingsManager : Singleton<RemoteSettingsManager> {
         base.OnDisable();
 
         SceneManager.sceneLoaded -= SceneManager_sceneLoaded;
+    }
+
+    public override void OnDestroy()
+    {
+        base.OnDestroy();
+
+        RemoteSettings.Updated -= new RemoteSettings.UpdatedEventHandler(RemoteSettingsUpdated);
     }
 
     /// <summary>

@@ -23,6 +23,8 @@ public class TrajectorySimulation2 : MonoBehaviour
 
     Vector3 velocity;
 
+    bool clicked = false;
+
     /// <summary>
     /// Keeps the starting position so the hand-driven flight can hold the ball at its starting
     /// height.
@@ -30,6 +32,17 @@ public class TrajectorySimulation2 : MonoBehaviour
     void Start()
     {
         orgpos = transform.position;
+    }
+
+    /// <summary>
+    /// A click is read every frame and kept for the next physics step, which takes it once.
+    /// </summary>
+    void Update()
+    {
+        if (Input.GetMouseButtonDown(0))
+        {
+            clicked = true;
+        }
     }
 
     /// <summary>
@@ -44,13 +57,14 @@ public class TrajectorySimulation2 : MonoBehaviour
         Drag = rb.drag;
         rb.useGravity = true;
 
-        if (Input.GetMouseButtonDown(0))
+        if (clicked)
         {
+            clicked = false;
             stop = true;
             
             // Launch speed is force divided by mass. For example, force 100 and mass 2 give 50
-            // units per second along z.
-            rb.velocity = velocity = Vector3.forward * force / Mass;
+            // units per second along z. Only the hand-driven step below moves the ball.
+            velocity = Vector3.forward * force / Mass;
         }
 
         if (!stop)
@@ -74,8 +88,8 @@ public class TrajectorySimulation2 : MonoBehaviour
 
     /// <summary>
     /// Steps up to MaxPoints fixed time steps and stops once the height drops below yFloor. Returns
-    /// how many steps ran. Mass must be read first and must not be zero. The acceleration variable
-    /// holds velocity.
+    /// how many steps ran, and the line keeps that many points. Mass must be read first and must
+    /// not be zero. The acceleration variable holds velocity.
     /// </summary>
     public int GetPositions(Vector3 startPos, Vector3 direction, float yFloor, Vector3[] positions)
     {
@@ -107,6 +121,7 @@ public class TrajectorySimulation2 : MonoBehaviour
             positions[counter] = pos;
             validPositionCount++;
         }
+        line.positionCount = counter;
         return counter;
     }
 

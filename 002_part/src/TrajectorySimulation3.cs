@@ -30,6 +30,8 @@ public class TrajectorySimulation3 : MonoBehaviour
     /// </summary>
     public Rigidbody PlayerGhost;
 
+    bool clicked = false;
+
     private void Start()
     {
         orgpos = transform.position;
@@ -37,6 +39,17 @@ public class TrajectorySimulation3 : MonoBehaviour
         // 2 units per second.
         PlayerGhost.velocity = Vector3.forward * force * Time.fixedDeltaTime;
         StartCoroutine(Sample());
+    }
+
+    /// <summary>
+    /// A click is read every frame and kept for the next physics step, which takes it once.
+    /// </summary>
+    void Update()
+    {
+        if (Input.GetMouseButtonDown(0))
+        {
+            clicked = true;
+        }
     }
 
     void FixedUpdate()
@@ -47,8 +60,9 @@ public class TrajectorySimulation3 : MonoBehaviour
         Drag = rb.drag;
         rb.useGravity = true;
         
-        if (Input.GetMouseButtonDown(0))
+        if (clicked)
         {
+            clicked = false;
             // Same launch speed as the ghost, so the ball follows the sampled line.
             rb.velocity = Vector3.forward * force * Time.fixedDeltaTime;
         }
@@ -78,8 +92,8 @@ public class TrajectorySimulation3 : MonoBehaviour
 
 
     /// <summary>
-    /// Steps up to MaxPoints fixed time steps and stops below yFloor. Returns the step count. Needs
-    /// a non-zero Mass.
+    /// Steps up to MaxPoints fixed time steps and stops below yFloor. Returns the step count, which
+    /// is the line's point count. Needs a non-zero Mass.
     /// </summary>
     public int GetPositions(Vector3 startPos, Vector3 direction, float yFloor, Vector3[] positions)
     {
@@ -110,6 +124,7 @@ public class TrajectorySimulation3 : MonoBehaviour
             positions[counter] = pos;
             validPositionCount++;
         }
+        line.positionCount = counter;
         return counter;
     }
 

@@ -32,9 +32,29 @@ public class TrajectorySimulation4 : MonoBehaviour
 
     Vector3 velocity;
 
+    bool clicked = false;
+
+    bool redraw = false;
+
     void Start()
     {
         orgpos = transform.position;
+    }
+
+    /// <summary>
+    /// A click or an O key press is read every frame and kept for the next physics step, which
+    /// takes it once.
+    /// </summary>
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.O))
+        {
+            redraw = true;
+        }
+        if (Input.GetMouseButtonDown(0))
+        {
+            clicked = true;
+        }
     }
 
     void FixedUpdate()
@@ -46,13 +66,15 @@ public class TrajectorySimulation4 : MonoBehaviour
         rb.useGravity = true;
 
         // The O key redraws the preview on demand, with a floor of 0.01.
-        if (Input.GetKeyDown(KeyCode.O))
+        if (redraw)
         {
+            redraw = false;
             GetPositions(transform.position, Vector3.forward, 0.01f, new Vector3[300]);
         }
 
-        if (Input.GetMouseButtonDown(0))
+        if (clicked)
         {
+            clicked = false;
             // Launch speed is force over mass. With 100 and 2 that is 50 units per second.
             velocity = Vector3.forward * force / Mass;
             en = true;

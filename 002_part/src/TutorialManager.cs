@@ -115,12 +115,13 @@ public class TutorialManager : MonoBehaviour
 
     void showTutorialText(string i_Text)
     {
+        // Under this id, so the next stage's DOTween.Kill(this) stops a text not shown yet.
         DOVirtual.DelayedCall(.35f, () =>
         {
             TutorialText.text = i_Text;
             TutorialText.transform.localScale = Vector3.one;
             TutorialText.transform.DOScale(this.transform.localScale * 1.1f, .25f).SetLoops(2, LoopType.Yoyo);
-        });
+        }).SetId(this);
     }
 
 

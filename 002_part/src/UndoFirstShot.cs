@@ -85,9 +85,9 @@ public class UndoFirstShot : MonoBehaviour
         if (Image != null)
         {
             this.transform.DOKill(false);
-            // Relative move of 500 units right from the current x. The image is disabled only once
-            // the slide finishes.
-            transform.DOLocalMoveX(Vector3.right.x * 500,Duration).SetEase(EaseOut).SetRelative().OnComplete(() =>
+            // Moves to 500 units right of the on-screen x, however often it is hidden. The image is
+            // disabled only once the slide finishes.
+            transform.DOLocalMoveX(m_OrgPosition.x + Vector3.right.x * 500,Duration).SetEase(EaseOut).OnComplete(() =>
             {
                 Image.enabled = false;
             });

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 
 /// <summary>
-/// Unity Ads rewarded video; the game id comes from the Android id, and Initialize runs on
-/// construction.
+/// Unity Ads rewarded video; the game id comes from the Android id, or the iOS id on an iPhone, and
+/// Initialize runs on construction.
 /// </summary>
 public class UnityVideo
 {
@@ -33,7 +33,7 @@ public class UnityVideo
 		m_PlaceIdAndroid = i_TestAds ? m_DebugAdUnityAndroid : i_PlaceIDAndroid;
 		m_PlaceIdIOS = i_TestAds ? m_DebugAdUnityIOS : i_PlaceIDIos;
 
-		m_GameId = m_PlaceIdAndroid;
+		m_GameId = Application.platform == RuntimePlatform.IPhonePlayer ? m_PlaceIdIOS : m_PlaceIdAndroid;
 		Advertisement.Initialize(m_GameId);
 	}
 
@@ -111,7 +111,7 @@ public class UnityVideo
 	{
 		bool isLoaded = false;
 
-		isLoaded = Advertisement.IsReady();
+		isLoaded = Advertisement.IsReady(m_PlacementId);
 
 		return isLoaded;
 	}
