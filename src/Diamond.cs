@@ -48,7 +48,7 @@ public class Diamond : MonoBehaviour
         setVisible(false);
 
         Singleton<DataManager>.Instance.AddDiamonds(Value, true);
-        Singleton<SoundManager>.Instance.PlayDiamonPickupSound();
+        Singleton<SoundManager>.Instance.PlayDiamondPickupSound();
 
         // The floating text for a value: DiamondTexts[0] reads +1, DiamondTexts[1] reads +2.
         GUIManager gui = Singleton<GUIManager>.Instance;

@@ -13,12 +13,12 @@ public class DotsTrajectoryBolding : MonoBehaviour
     {
         // Each dot fades up and back over 2 * Duration, started Duration after the previous one.
         // With four dots at 0.2 s, one cycle lasts 1.0 s.
-        Sequence Seqcue = DOTween.Sequence().SetLoops(-1).SetTarget(this); 
+        Sequence sequence = DOTween.Sequence().SetLoops(-1).SetTarget(this); 
         float StartTime = 0f;
        
-        foreach(MeshRenderer Mesh in Renderers)
+        foreach(MeshRenderer meshRenderer in Renderers)
         {
-            Seqcue.Insert(StartTime, Mesh.material.DOFade(1f, Duration).SetLoops(2,LoopType.Yoyo));
+            sequence.Insert(StartTime, meshRenderer.material.DOFade(1f, Duration).SetLoops(2,LoopType.Yoyo));
             StartTime += Duration;
         }
     }

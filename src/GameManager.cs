@@ -42,7 +42,7 @@ public class GameManager : Singleton<GameManager>
     public ParticleSystem GameOverParticles;
     public ParticleSystem GameOverTextParticles;
     [ReadOnly] public int PinsDown;
-    [ReadOnly] public int PinsDowPinsNumberToHit;
+    [ReadOnly] public int PinsNumberToHit;
     [ReadOnly] public bool IsPinHit;
 
     private bool m_IsPinsHitEnabled = true;
@@ -341,7 +341,7 @@ public class GameManager : Singleton<GameManager>
             // The pin count is reset only once the new lane is in place, so hits during the slide
             // are still counted against the old round.
             PinsDown = 0;
-            PinsDowPinsNumberToHit = CurrentGame.PinsNumberToHit;
+            PinsNumberToHit = CurrentGame.PinsNumberToHit;
             i_Callback.InvokeSafe();
         });
     }

@@ -5,11 +5,11 @@ public class HandPointTween : MonoBehaviour
 {
     public Vector3 DestRotation;
     public float Duration = 1;
-    private Quaternion m_OrginalRotation;
+    private Quaternion m_OriginalRotation;
 
     private void Awake()
     {
-        m_OrginalRotation = transform.localRotation;
+        m_OriginalRotation = transform.localRotation;
     }
 
     private void OnEnable()
@@ -25,7 +25,7 @@ public class HandPointTween : MonoBehaviour
             {
 
                 // Reset so every enable swings from the original rotation.
-                transform.localRotation = m_OrginalRotation;
+                transform.localRotation = m_OriginalRotation;
                 transform.DOLocalRotate(DestRotation, Duration).SetLoops(-1, LoopType.Yoyo);
             }
             else

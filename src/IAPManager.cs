@@ -17,14 +17,14 @@ public class IAPManager : Singleton<IAPManager>
     {
         if (i_Product != null)
         {
-            string a_LogMassage = string.Format("OnPurchaseComplete - IsRestore: {0} Product Id: {1} availableToPruchase: {2} hasReceipt: {3} transactionID: {4} metadata: {5}",
+            string a_LogMessage = string.Format("OnPurchaseComplete - IsRestore: {0} Product Id: {1} availableToPruchase: {2} hasReceipt: {3} transactionID: {4} metadata: {5}",
                                   m_IsRestore,
                                   i_Product.definition.storeSpecificId,
                                   i_Product.availableToPurchase,
                                   i_Product.hasReceipt,
                                   i_Product.transactionID,
                                   i_Product.metadata.localizedPrice);
-            Debug.LogError(a_LogMassage);
+            Debug.LogError(a_LogMessage);
 
             if (!m_IsRestore)
             {
@@ -35,12 +35,12 @@ public class IAPManager : Singleton<IAPManager>
                 }
                 catch { }
 
-                GoogleAnalyticsV4.instance.LogEvent("iAP", string.Format("Purchase Complete-{0}", i_Product.definition.storeSpecificId), a_LogMassage, 0);
+                GoogleAnalyticsV4.instance.LogEvent("iAP", string.Format("Purchase Complete-{0}", i_Product.definition.storeSpecificId), a_LogMessage, 0);
                 GoogleAnalyticsV4.instance.LogItem(i_Product.transactionID,i_Product.definition.storeSpecificId,"0","iAP",a_Value,1);
             }
             else
             {
-                GoogleAnalyticsV4.instance.LogEvent("iAP", string.Format("Restore Complete-{0}", i_Product.definition.storeSpecificId), a_LogMassage, 0);
+                GoogleAnalyticsV4.instance.LogEvent("iAP", string.Format("Restore Complete-{0}", i_Product.definition.storeSpecificId), a_LogMessage, 0);
             }
 
             switch (i_Product.definition.id)
@@ -91,7 +91,7 @@ public class IAPManager : Singleton<IAPManager>
     {
         if (i_Product != null)
         {
-            string a_LogMassage = string.Format("OnPurchaseFailed - IsRestore: {0}, Reason: {1}, Product Id: {2} availableToPruchase: {3} hasReceipt: {4} transactionID: {5} metadata: {6}",
+            string a_LogMessage = string.Format("OnPurchaseFailed - IsRestore: {0}, Reason: {1}, Product Id: {2} availableToPruchase: {3} hasReceipt: {4} transactionID: {5} metadata: {6}",
                                                 m_IsRestore,
                                                 i_Reason.ToString(),
                                                 i_Product.definition.storeSpecificId,
@@ -99,9 +99,9 @@ public class IAPManager : Singleton<IAPManager>
                                                 i_Product.hasReceipt,
                                                 i_Product.transactionID,
                                                 i_Product.metadata.localizedPrice);
-            Debug.LogError(a_LogMassage);
+            Debug.LogError(a_LogMessage);
 
-            GoogleAnalyticsV4.instance.LogEvent("iAP", "Purchase Failed", a_LogMassage, 0);
+            GoogleAnalyticsV4.instance.LogEvent("iAP", "Purchase Failed", a_LogMessage, 0);
         }
     }
 

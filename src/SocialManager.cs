@@ -84,7 +84,7 @@ public class SocialManager : Singleton<SocialManager>
     {
         try
         {
-            m_PlayFabHelper.GetLeaderboardPlayerPosition(k_LeaderboardName, (userNameCloud, leaderboarRankdPositionCloud, bestStrikesValueCloud) =>
+            m_PlayFabHelper.GetLeaderboardPlayerPosition(k_LeaderboardName, (userNameCloud, leaderboardRankPositionCloud, bestStrikesValueCloud) =>
             {
                 if (bestStrikesValueCloud == 0)
                 {
@@ -95,10 +95,10 @@ public class SocialManager : Singleton<SocialManager>
                 else
                 {
                     Debug.LogError(string.Format("Syncing between Cloud and DataManager... UserName: {0} Rank: {1}(L) <-> {2}(C) StrikesBest {3}(L) <-> {4}(C)",
-                                                                                            userNameCloud, DataManager.Instance.PlayerRank, leaderboarRankdPositionCloud, DataManager.Instance.StrikesBest, bestStrikesValueCloud));
+                                                                                            userNameCloud, DataManager.Instance.PlayerRank, leaderboardRankPositionCloud, DataManager.Instance.StrikesBest, bestStrikesValueCloud));
                     // Check for mismatch between current rank & rank from cloud
-                    if (DataManager.Instance.PlayerRank != leaderboarRankdPositionCloud)
-                        DataManager.Instance.PlayerRank = leaderboarRankdPositionCloud;
+                    if (DataManager.Instance.PlayerRank != leaderboardRankPositionCloud)
+                        DataManager.Instance.PlayerRank = leaderboardRankPositionCloud;
 
                     // Only update if local score is better than score from cloud
                     if (DataManager.Instance.StrikesBest > bestStrikesValueCloud)
@@ -171,15 +171,15 @@ public class SocialManager : Singleton<SocialManager>
     {
         try
         {
-            m_PlayFabHelper.GetLeaderboardPlayerPosition(k_LeaderboardName, (userName, leaderboarRankdPosition, bestStrikesValue) =>
+            m_PlayFabHelper.GetLeaderboardPlayerPosition(k_LeaderboardName, (userName, leaderboardRankPosition, bestStrikesValue) =>
             {
-                Debug.LogError(string.Format("Pulled rank, UserName: {0} Rank: {1} StrikesBest {2}", userName, leaderboarRankdPosition, bestStrikesValue));
+                Debug.LogError(string.Format("Pulled rank, UserName: {0} Rank: {1} StrikesBest {2}", userName, leaderboardRankPosition, bestStrikesValue));
 
                 // Check to make sure local ranking didn't change while we made the playfab call            
-                if (DataManager.Instance.PlayerRank != leaderboarRankdPosition)
-                    DataManager.Instance.PlayerRank = leaderboarRankdPosition;
+                if (DataManager.Instance.PlayerRank != leaderboardRankPosition)
+                    DataManager.Instance.PlayerRank = leaderboardRankPosition;
 
-                pullLeaderBoardTopAndAroundPlayer(leaderboarRankdPosition);
+                pullLeaderBoardTopAndAroundPlayer(leaderboardRankPosition);
 
                 i_Callback.InvokeSafe();
             });

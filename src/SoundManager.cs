@@ -76,7 +76,7 @@ public class SoundManager : Singleton<SoundManager>
             SFXGameAudioSource.PlayOneShot(BowlingHitBelowEqualThreeSFX);
     }
 
-    public void PlayDiamonPickupSound()
+    public void PlayDiamondPickupSound()
     {
         SFXGameAudioSource.PlayOneShot(DiamondPickupSFX, 1);
     }

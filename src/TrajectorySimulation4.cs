@@ -26,7 +26,7 @@ public class TrajectorySimulation4 : MonoBehaviour
     /// <summary>
     /// Set on the first click; from then on the ball is moved by hand every physics step.
     /// </summary>
-    bool en = false;
+    bool launched = false;
 
     bool stop = false;
 
@@ -77,10 +77,10 @@ public class TrajectorySimulation4 : MonoBehaviour
             clicked = false;
             // Launch speed is force over mass. With 100 and 2 that is 50 units per second.
             velocity = Vector3.forward * force / Mass;
-            en = true;
+            launched = true;
         }
 
-        if (en)
+        if (launched)
         {
             velocity += Physics.gravity * Time.fixedDeltaTime;
             velocity *= Mathf.Clamp01(1f - rb.drag * Time.fixedDeltaTime);
