@@ -14,15 +14,15 @@ public class Banner
 
 	private string m_PlaceIdIOS;
 
-	private string m_AdUnityId;
+	private string m_AdUnitId;
 
 	private bool m_IsLoaded;
 
 	private float m_TimePassed;
 
-	private string m_DebugAdUnityAndroid = "ca-app-pub-3940256099942544/6300978111";
+	private string m_DebugAdUnitAndroid = "ca-app-pub-3940256099942544/6300978111";
 
-	private string m_DebugAdUnityIOS = "ca-app-pub-3940256099942544/2934735716";
+	private string m_DebugAdUnitIOS = "ca-app-pub-3940256099942544/2934735716";
 
 
 
@@ -30,13 +30,13 @@ public class Banner
 		string i_PlaceIDIos,
 		bool i_TestAds = false)
 	{
-		m_PlaceIdAndroid = i_TestAds ? m_DebugAdUnityAndroid : i_PlaceIDAndroid;
-		m_PlaceIdIOS = i_TestAds ? m_DebugAdUnityIOS : i_PlaceIDIos;
-		m_AdUnityId = UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer ? m_PlaceIdIOS : m_PlaceIdAndroid;
+		m_PlaceIdAndroid = i_TestAds ? m_DebugAdUnitAndroid : i_PlaceIDAndroid;
+		m_PlaceIdIOS = i_TestAds ? m_DebugAdUnitIOS : i_PlaceIDIos;
+		m_AdUnitId = UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer ? m_PlaceIdIOS : m_PlaceIdAndroid;
 
 		// The view is created once here and lives until Destroy; later requests reload into the
 		// same view.
-		m_Banner = new BannerView(m_AdUnityId, AdSize.SmartBanner, AdPosition.Bottom);
+		m_Banner = new BannerView(m_AdUnitId, AdSize.SmartBanner, AdPosition.Bottom);
 
 		//Register Events
 

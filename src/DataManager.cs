@@ -37,8 +37,8 @@ public class DataManager : Singleton<DataManager>
     public bool WasGiftCollected = false;
 
     private int m_Pins;
-    private int m_DummyInt;
-    private string m_DummyString;
+    private int m_IntValue;
+    private string m_StringValue;
 
     private int m_TotalGameRounds = 0;
 
@@ -645,15 +645,15 @@ public class DataManager : Singleton<DataManager>
 
     public int GetInt(eDataTypeInt i_eDataType, int i_Default = 0)
     {
-        m_DummyInt = i_Default;
-        var resultBool = m_DataInt.TryGetValue(i_eDataType, out m_DummyInt);
+        m_IntValue = i_Default;
+        var resultBool = m_DataInt.TryGetValue(i_eDataType, out m_IntValue);
         if (!resultBool)
         {
             Debug.LogError(string.Format("Can't get {0} data. Please check your code!!!", i_eDataType));
-            m_DummyInt = i_Default;
+            m_IntValue = i_Default;
         }
 
-        return m_DummyInt;
+        return m_IntValue;
     }
 
     private string LoadString(eDataTypeString i_Data)
@@ -697,21 +697,21 @@ public class DataManager : Singleton<DataManager>
 
     public string GetString(eDataTypeString i_eDataType, string i_Default = "")
     {
-        m_DummyString = i_Default;
+        m_StringValue = i_Default;
         {
-            if (!m_DataString.TryGetValue(i_eDataType, out m_DummyString))
+            if (!m_DataString.TryGetValue(i_eDataType, out m_StringValue))
             {
                 Debug.LogError(string.Format("Can't get {0} data. Please check your code!!!", i_eDataType));
-                m_DummyString = i_Default;
+                m_StringValue = i_Default;
             }
         }
 
-        if (m_DummyString == string.Empty && i_Default != string.Empty)
+        if (m_StringValue == string.Empty && i_Default != string.Empty)
         {
-            m_DummyString = i_Default;
+            m_StringValue = i_Default;
         }
 
-        return m_DummyString;
+        return m_StringValue;
     }    
 
     public void SaveUnique(string name)

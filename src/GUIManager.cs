@@ -359,22 +359,22 @@ public class GUIManager : Singleton<GUIManager>
         }
     }
 
-    public void SetDiamondText(int DiamondInt, Vector3 DiamondPosition, TweenCallback i_CallBack)
+    public void SetDiamondText(int i_TextIndex, Vector3 i_DiamondPosition, TweenCallback i_CallBack)
     {
-        DiamondTexts[DiamondInt].gameObject.SetActive(true);
-        DiamondTexts[DiamondInt].DOFade(0, 0f);
-        DiamondTexts[DiamondInt].transform.localScale = Vector3.zero;
-        DiamondTexts[DiamondInt].transform.position = Camera.main.WorldToScreenPoint(DiamondPosition);
+        DiamondTexts[i_TextIndex].gameObject.SetActive(true);
+        DiamondTexts[i_TextIndex].DOFade(0, 0f);
+        DiamondTexts[i_TextIndex].transform.localScale = Vector3.zero;
+        DiamondTexts[i_TextIndex].transform.position = Camera.main.WorldToScreenPoint(i_DiamondPosition);
 
-        DiamondTexts[DiamondInt].DOFade(1, DiamondTextAnimationSpeed);
-        DiamondTexts[DiamondInt].transform.DOMove(Camera.main.WorldToScreenPoint(DiamondPosition + Vector3.up), DiamondTextAnimationSpeed).SetEase(Ease.OutBack);
+        DiamondTexts[i_TextIndex].DOFade(1, DiamondTextAnimationSpeed);
+        DiamondTexts[i_TextIndex].transform.DOMove(Camera.main.WorldToScreenPoint(i_DiamondPosition + Vector3.up), DiamondTextAnimationSpeed).SetEase(Ease.OutBack);
 
-        DiamondTexts[DiamondInt].transform.DOScale(Vector3.one, DiamondTextAnimationSpeed).SetEase(Ease.OutBack);
+        DiamondTexts[i_TextIndex].transform.DOScale(Vector3.one, DiamondTextAnimationSpeed).SetEase(Ease.OutBack);
 
         DOVirtual.DelayedCall(DiamondTextAnimationSpeed2 + 0.25f, i_CallBack);
-        DiamondTexts[DiamondInt].rectTransform.DOMove(DiamondHUDPos.position, DiamondTextAnimationSpeed2).SetDelay(DiamondTextAnimationSpeed + 0.25f);
-        DiamondTexts[DiamondInt].DOFade(0, 0.35f).SetDelay(DiamondTextAnimationSpeed + 0.25f + DiamondTextAnimationSpeed2 - 0.25f);
-        DiamondTexts[DiamondInt].transform.DOScale(0, 0.35f).SetDelay(DiamondTextAnimationSpeed + 0.25f + DiamondTextAnimationSpeed2 - 0.25f);
+        DiamondTexts[i_TextIndex].rectTransform.DOMove(DiamondHUDPos.position, DiamondTextAnimationSpeed2).SetDelay(DiamondTextAnimationSpeed + 0.25f);
+        DiamondTexts[i_TextIndex].DOFade(0, 0.35f).SetDelay(DiamondTextAnimationSpeed + 0.25f + DiamondTextAnimationSpeed2 - 0.25f);
+        DiamondTexts[i_TextIndex].transform.DOScale(0, 0.35f).SetDelay(DiamondTextAnimationSpeed + 0.25f + DiamondTextAnimationSpeed2 - 0.25f);
     }
 
     void Update()

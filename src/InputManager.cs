@@ -39,9 +39,9 @@ public class InputManager : Singleton<InputManager>
 
     private GameInputState m_CurrentState;
 
-    private Vector3 m_DummyVector3;
+    private Vector3 m_CurveSum;
 
-    private RaycastHit m_DummyRaycastHit;
+    private RaycastHit m_RaycastHit;
 
     [HideInInspector]
     public List<Vector3> m_DrawPositions = new List<Vector3>();
@@ -115,8 +115,8 @@ public class InputManager : Singleton<InputManager>
         {
             // The layer mask is int.MinValue, the sign bit alone, so only colliders on layer 31
             // are hit; on a miss the hit point is left as it was.
-            Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out m_DummyRaycastHit, 10000, int.MinValue);
-            m_FirstPressPos = m_DummyRaycastHit.point;
+            Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out m_RaycastHit, 10000, int.MinValue);
+            m_FirstPressPos = m_RaycastHit.point;
             // The state is captured at press time, so the first gesture sets power and a second
             // gesture, started in InputPhase, sets curve.
             m_CurrentState = Singleton<GameManager>.Instance.CurrentInputState;
@@ -126,8 +126,8 @@ public class InputManager : Singleton<InputManager>
         }
         else if (m_TouchDownCounter > 1)
         {
-            Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out m_DummyRaycastHit, 10000, int.MinValue);
-            m_SecondPressPos = m_DummyRaycastHit.point;
+            Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out m_RaycastHit, 10000, int.MinValue);
+            m_SecondPressPos = m_RaycastHit.point;
 
             // IsDragging stays true for the rest of the touch once the pointer passes the
             // threshold, even if it moves back.
@@ -201,14 +201,14 @@ public class InputManager : Singleton<InputManager>
 
 
 
-                Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out m_DummyRaycastHit, 10000, int.MinValue);
-                m_FirstPressPos = m_DummyRaycastHit.point;
+                Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out m_RaycastHit, 10000, int.MinValue);
+                m_FirstPressPos = m_RaycastHit.point;
                 m_DrawPositions.Add(m_FirstPressPos);
             }
             else if (m_TouchDownCounter > 1)
             {
-                Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out m_DummyRaycastHit, 10000, int.MinValue);
-                m_SecondPressPos = m_DummyRaycastHit.point;
+                Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out m_RaycastHit, 10000, int.MinValue);
+                m_SecondPressPos = m_RaycastHit.point;
                 // Points closer than DistanceToAnotherDrawPosition are skipped, so the path
                 // spacing does not depend on frame rate.
                 if (Vector3.Distance(m_DrawPositions[m_DrawPositions.Count - 1], m_SecondPressPos) > DistanceToAnotherDrawPosition)
@@ -298,11 +298,11 @@ public class InputManager : Singleton<InputManager>
         // Curve starts one unit perpendicular to the force, rotated 90 degrees about up, and grows
         // by each angle in m_Angles2; e.g. angles 10 and -4 give a magnitude of 7 before the
         // multiplier and clamp.
-        CurveForceVector = m_DummyVector3 = (Quaternion.AngleAxis(90f, Vector3.up) * ForceVector).normalized;
+        CurveForceVector = m_CurveSum = (Quaternion.AngleAxis(90f, Vector3.up) * ForceVector).normalized;
         for (int i = 0; i < m_Angles2.Count; i++)
         {
-            m_DummyVector3 += CurveForceVector.normalized * m_Angles2[i];
+            m_CurveSum += CurveForceVector.normalized * m_Angles2[i];
         }
-        CurveForceVector = m_DummyVector3.normalized * Mathf.Clamp(m_DummyVector3.magnitude * m_drawCurveMultiplier, 0, m_curveMaxForce);
+        CurveForceVector = m_CurveSum.normalized * Mathf.Clamp(m_CurveSum.magnitude * m_drawCurveMultiplier, 0, m_curveMaxForce);
     }
 }

@@ -18,20 +18,20 @@ public class Interstitial
 
 	private string m_PlaceIdIOS;
 
-	private string m_AdUnityId;
+	private string m_AdUnitId;
 
-	private string m_DebugAdUnityAndroid = "ca-app-pub-3940256099942544/1033173712";
+	private string m_DebugAdUnitAndroid = "ca-app-pub-3940256099942544/1033173712";
 
-	private string m_DebugAdUnityIOS = "ca-app-pub-3940256099942544/4411468910";
+	private string m_DebugAdUnitIOS = "ca-app-pub-3940256099942544/4411468910";
 
 
 	public Interstitial(string i_PlaceIDAndroid,
 		string i_PlaceIDIos,
 		bool i_TestAds = false)
 	{
-		m_PlaceIdAndroid = i_TestAds ? m_DebugAdUnityAndroid : i_PlaceIDAndroid;
-		m_PlaceIdIOS = i_TestAds ? m_DebugAdUnityIOS : i_PlaceIDIos;
-		m_AdUnityId = Application.platform == RuntimePlatform.IPhonePlayer ? m_PlaceIdIOS : m_PlaceIdAndroid;
+		m_PlaceIdAndroid = i_TestAds ? m_DebugAdUnitAndroid : i_PlaceIDAndroid;
+		m_PlaceIdIOS = i_TestAds ? m_DebugAdUnitIOS : i_PlaceIDIos;
+		m_AdUnitId = Application.platform == RuntimePlatform.IPhonePlayer ? m_PlaceIdIOS : m_PlaceIdAndroid;
 	}
 
 
@@ -48,7 +48,7 @@ public class Interstitial
 				m_Interstitial.Destroy();
 			}
 
-			m_Interstitial = new InterstitialAd(m_AdUnityId);
+			m_Interstitial = new InterstitialAd(m_AdUnitId);
 
 			m_Interstitial.OnAdLoaded += HandleOnInterstitialLoaded;
 			m_Interstitial.OnAdFailedToLoad += HandleOnInterstitialFailedToLoad;

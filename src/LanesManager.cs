@@ -15,17 +15,17 @@ public class LanesManager : Singleton<LanesManager>
     public Transform GiftGameLanesParent;
     public Transform GiftGameActiveLane;
 
-    private Color m_DummyColor;
+    private Color m_DotsColor;
 
 
     private void Start()
     {
         // An empty saved lane name means none was chosen, so the scene defaults stay. If the saved
-        // colour fails to parse, m_DummyColor is left as default(Color).
+        // colour fails to parse, m_DotsColor is left as default(Color).
         if (Singleton<DataManager>.Instance.GetString(eDataTypeString.CurrLanesSelected, string.Empty) != string.Empty)
         {
-            ColorUtility.TryParseHtmlString("#" + Singleton<DataManager>.Instance.GetString(eDataTypeString.CurrDotsColor, string.Empty), out m_DummyColor);
-            ChooseLane(Singleton<DataManager>.Instance.GetString(eDataTypeString.CurrLanesSelected, string.Empty), m_DummyColor);
+            ColorUtility.TryParseHtmlString("#" + Singleton<DataManager>.Instance.GetString(eDataTypeString.CurrDotsColor, string.Empty), out m_DotsColor);
+            ChooseLane(Singleton<DataManager>.Instance.GetString(eDataTypeString.CurrLanesSelected, string.Empty), m_DotsColor);
         }
     }
 

@@ -8,8 +8,8 @@ public class PositionByAspectRatio : MonoBehaviour
 
     Vector2 m_OriginalPosition;
 
-    float m_dummyfloat;
-    Vector2 m_dummyVector2;
+    float m_AxisPosition;
+    Vector2 m_AnchoredPosition;
 
     void Awake()
     {
@@ -18,9 +18,9 @@ public class PositionByAspectRatio : MonoBehaviour
 
         m_OriginalPosition = RectTransform.anchoredPosition;
 
-        m_dummyfloat = Mathf.Lerp(MinMaxValueByAspectRatio.x, MinMaxValueByAspectRatio.y, Mathf.InverseLerp(Constants.MinMaxAspectRatio.x, Constants.MinMaxAspectRatio.y, Singleton<CameraManager>.Instance.Camera.aspect));
+        m_AxisPosition = Mathf.Lerp(MinMaxValueByAspectRatio.x, MinMaxValueByAspectRatio.y, Mathf.InverseLerp(Constants.MinMaxAspectRatio.x, Constants.MinMaxAspectRatio.y, Singleton<CameraManager>.Instance.Camera.aspect));
 
-        m_dummyVector2.Set(Axis == eAxis.Horizontal ? m_dummyfloat : m_OriginalPosition.x, Axis == eAxis.Vertical ? m_dummyfloat : m_OriginalPosition.y);
-        RectTransform.anchoredPosition = m_dummyVector2;
+        m_AnchoredPosition.Set(Axis == eAxis.Horizontal ? m_AxisPosition : m_OriginalPosition.x, Axis == eAxis.Vertical ? m_AxisPosition : m_OriginalPosition.y);
+        RectTransform.anchoredPosition = m_AnchoredPosition;
     }
 }

@@ -22,16 +22,16 @@ public class UnityVideo
 
 	private Action Callback;
 
-	private string m_DebugAdUnityAndroid = "ca-app-pub-3940256099942544/5224354917";
-	private string m_DebugAdUnityIOS = "ca-app-pub-3940256099942544/1712485313";
+	private string m_DebugAdUnitAndroid = "ca-app-pub-3940256099942544/5224354917";
+	private string m_DebugAdUnitIOS = "ca-app-pub-3940256099942544/1712485313";
 	private string m_PlacementId = "rewardedVideo";
 
 	public UnityVideo(string i_PlaceIDAndroid,
 		string i_PlaceIDIos,
 		bool i_TestAds = false)
 	{
-		m_PlaceIdAndroid = i_TestAds ? m_DebugAdUnityAndroid : i_PlaceIDAndroid;
-		m_PlaceIdIOS = i_TestAds ? m_DebugAdUnityIOS : i_PlaceIDIos;
+		m_PlaceIdAndroid = i_TestAds ? m_DebugAdUnitAndroid : i_PlaceIDAndroid;
+		m_PlaceIdIOS = i_TestAds ? m_DebugAdUnitIOS : i_PlaceIDIos;
 
 		m_GameId = Application.platform == RuntimePlatform.IPhonePlayer ? m_PlaceIdIOS : m_PlaceIdAndroid;
 		Advertisement.Initialize(m_GameId);
