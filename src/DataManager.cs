@@ -645,9 +645,7 @@ public class DataManager : Singleton<DataManager>
 
     public int GetInt(eDataTypeInt i_eDataType, int i_Default = 0)
     {
-        m_IntValue = i_Default;
-        var resultBool = m_DataInt.TryGetValue(i_eDataType, out m_IntValue);
-        if (!resultBool)
+        if (!m_DataInt.TryGetValue(i_eDataType, out m_IntValue))
         {
             Debug.LogError(string.Format("Can't get {0} data. Please check your code!!!", i_eDataType));
             m_IntValue = i_Default;
@@ -697,7 +695,6 @@ public class DataManager : Singleton<DataManager>
 
     public string GetString(eDataTypeString i_eDataType, string i_Default = "")
     {
-        m_StringValue = i_Default;
         {
             if (!m_DataString.TryGetValue(i_eDataType, out m_StringValue))
             {

@@ -232,19 +232,15 @@ public class ItemBehaviour : MonoBehaviour
     {
         if (diamonds >= Item.Cost)
         {
-            Text text = CostText;
-            Color color = Color.white;
-            Diamond.color = color;
-            text.color = color;
-            this.m_CanBuy = true;
+            Diamond.color = Color.white;
+            CostText.color = Color.white;
+            m_CanBuy = true;
         }
         else
         {
-            Text text2 = CostText;
-            Color color = Color.white;
-            Diamond.color = color;
-            text2.color = color;
-            this.m_CanBuy = false;
+            Diamond.color = Color.white;
+            CostText.color = Color.white;
+            m_CanBuy = false;
         }
     }
 }

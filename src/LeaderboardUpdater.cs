@@ -149,9 +149,7 @@ public class LeaderboardUpdater : MonoBehaviour
                             // Only the row whose display name equals the current user's name gets
                             // the outline.
                             itemUI.Outline.enabled = false;
-                            if (itemData.DisplayName == currentName ||
-                                itemData.DisplayName == currentName ||
-                                itemData.DisplayName == currentName)
+                            if (itemData.DisplayName == currentName)
                             {
                                 itemUI.Outline.enabled = true;
                             }

@@ -132,9 +132,7 @@ public class LevelManager : MonoBehaviour
 
 	public void SetTutorialLevel(Game i_Game)
 	{
-		Game game = i_Game;
-		Level level = TutorialLevel;
-		Randomize(game, 1, level);
+		Randomize(i_Game, 1, TutorialLevel);
 	}
 
     public void Randomize(Game i_Game = null, int i_CurrentStrikes = 1, Level i_Level = null)
@@ -259,8 +257,7 @@ public class LevelManager : MonoBehaviour
         for (int i = 0; i < i_Level.Diamond1.Length; i++)
         {
             Game.Diamonds1[i].gameObject.SetActive(true);
-            var currI = i_Level.Diamond1[i];
-            Game.Diamonds1[i].SetPosition(currI);
+            Game.Diamonds1[i].SetPosition(i_Level.Diamond1[i]);
         }
 
         for (int i = 0; i < i_Level.Diamond2.Length; i++)

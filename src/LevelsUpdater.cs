@@ -36,7 +36,7 @@ public class LevelsUpdater : Singleton<LevelsUpdater>
 
     void onStrikesValueChanged(int i_Value)
     {
-        ((Transform)Text.rectTransform).DOShakePosition(1.5f, Strength, Vibrato, Randomness, false, false);
+        Text.rectTransform.DOShakePosition(1.5f, Strength, Vibrato, Randomness, false, false);
         // The delay matches the 1.5 s shake so the number changes only after the shake ends.
         DOVirtual.DelayedCall(1.5f, () =>
         {

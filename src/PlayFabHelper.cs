@@ -660,7 +660,7 @@ public class PlayFabHelper{
         }, 
         error => 
         {
-            Debug.LogError(string.Format("Error updating player statistics"));
+            Debug.LogError("Error updating player statistics");
 
             i_PlayFabErrorCallback.InvokeSafe(error);
         });

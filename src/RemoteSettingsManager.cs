@@ -107,7 +107,7 @@ public class RemoteSettingsManager : Singleton<RemoteSettingsManager> {
         base.Awake();
 
         // Updated is unsubscribed in OnDestroy, sceneLoaded in OnDisable.
-        RemoteSettings.Updated += new RemoteSettings.UpdatedEventHandler(RemoteSettingsUpdated);
+        RemoteSettings.Updated += RemoteSettingsUpdated;
         SceneManager.sceneLoaded += SceneManager_sceneLoaded;
     }
 
@@ -122,7 +122,7 @@ public class RemoteSettingsManager : Singleton<RemoteSettingsManager> {
     {
         base.OnDestroy();
 
-        RemoteSettings.Updated -= new RemoteSettings.UpdatedEventHandler(RemoteSettingsUpdated);
+        RemoteSettings.Updated -= RemoteSettingsUpdated;
     }
 
     /// <summary>

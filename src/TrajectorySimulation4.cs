@@ -166,7 +166,7 @@ public class TrajectorySimulation4 : MonoBehaviour
 
         Vector3 pos = i_StartPos;
         Vector3 velocity = i_StartVelocity;
-        Vector3 gravity = new Vector3(Physics.gravity.x, Physics.gravity.y, Physics.gravity.z);
+        Vector3 gravity = Physics.gravity;
 
         for (int i = 0; i < line.positionCount; i++)
         {

@@ -87,7 +87,7 @@ public class UndoFirstShot : MonoBehaviour
             this.transform.DOKill(false);
             // Moves to 500 units right of the on-screen x, however often it is hidden. The image is
             // disabled only once the slide finishes.
-            transform.DOLocalMoveX(m_OrgPosition.x + Vector3.right.x * 500,Duration).SetEase(EaseOut).OnComplete(() =>
+            transform.DOLocalMoveX(m_OrgPosition.x + 500,Duration).SetEase(EaseOut).OnComplete(() =>
             {
                 Image.enabled = false;
             });

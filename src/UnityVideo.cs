@@ -46,7 +46,6 @@ public class UnityVideo
 			if (IsLoaded())
 			{
 				// A new show replaces any earlier callback, so only the latest caller is rewarded.
-				m_RewardCallBackAction = null;
 				m_RewardCallBackAction = i_Callback;
 
 				ShowOptions showOptions = new ShowOptions();
@@ -92,13 +91,13 @@ public class UnityVideo
 		}
 		else if (i_Result == ShowResult.Skipped)
 		{
-			Debug.LogError(String.Format("Video closed event received"));
+			Debug.LogError("Video closed event received");
 
 			GoogleAnalyticsV4.instance.LogEvent("Impression", "UnityVideoClosed", MediationAdapterClassName, 0);
 		}
 		else if (i_Result == ShowResult.Failed)
 		{
-			Debug.LogError(String.Format("Video Failed to load event received"));
+			Debug.LogError("Video Failed to load event received");
 
 			GoogleAnalyticsV4.instance.LogEvent("Impression", "UnityVideoFailedToLoad", MediationAdapterClassName, 0);
 		}
@@ -109,10 +108,6 @@ public class UnityVideo
 
 	public bool IsLoaded()
 	{
-		bool isLoaded = false;
-
-		isLoaded = Advertisement.IsReady(m_PlacementId);
-
-		return isLoaded;
+		return Advertisement.IsReady(m_PlacementId);
 	}
 }
