@@ -11,12 +11,12 @@ public class IsDiamondsAvailable : MonoBehaviour
     /// The multiplier is capped so the price can rise only in steps of 5 up to the max; with max 15
     /// it may reach 2.
     /// </summary>
-    private int m_DiamondsMultiplier { get { return Mathf.Clamp(_DiamondsMultiplier, 0, MaxDiamondsValue / 5 - 1); } set { _DiamondsMultiplier = value; } }
+    private int DiamondsMultiplier { get { return Mathf.Clamp(m_DiamondsMultiplier, 0, MaxDiamondsValue / 5 - 1); } set { m_DiamondsMultiplier = value; } }
     /// <summary>
     /// Price grows by 5 per use on this component: with defaults it is 5, then 10, then 15, and
     /// stays at 15.
     /// </summary>
-    private int m_CurrentDiamondsValue { get { return Mathf.Clamp(DiamondsValue + 5 * m_DiamondsMultiplier, 0, MaxDiamondsValue); } }
+    private int CurrentDiamondsValue { get { return Mathf.Clamp(DiamondsValue + 5 * DiamondsMultiplier, 0, MaxDiamondsValue); } }
     private Image m_Image;
     private Button m_Button;
 
@@ -25,7 +25,7 @@ public class IsDiamondsAvailable : MonoBehaviour
     public Image[] DisableImages;
     public bool DisableInteraction = true;
 
-    private int _DiamondsMultiplier;
+    private int m_DiamondsMultiplier;
 
     /// <summary>
     /// The multiplier is reset only in Awake, so the rising price survives disable and enable of
@@ -33,7 +33,7 @@ public class IsDiamondsAvailable : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        m_DiamondsMultiplier = 0;
+        DiamondsMultiplier = 0;
     }
 
     void OnEnable()
@@ -54,9 +54,9 @@ public class IsDiamondsAvailable : MonoBehaviour
         m_Button.interactable = true;
         m_Button.AddListener(onDiamondsContinueClicked);        
 
-        DiamondsValueText.text = string.Format("{0}", (m_CurrentDiamondsValue));
+        DiamondsValueText.text = string.Format("{0}", CurrentDiamondsValue);
         // The balance is checked once on enable; later balance changes do not update this button.
-        enableButton(Singleton<DataManager>.Instance.GetInt(eDataTypeInt.Diamonds) >= m_CurrentDiamondsValue);
+        enableButton(Singleton<DataManager>.Instance.GetInt(eDataTypeInt.Diamonds) >= CurrentDiamondsValue);
     }
 
 
@@ -75,14 +75,14 @@ public class IsDiamondsAvailable : MonoBehaviour
         
         if (IsSkipLevel)
         {
-            Singleton<GUIManager>.Instance.SkipLevelGameUIWithDiamonds(m_CurrentDiamondsValue);
+            Singleton<GUIManager>.Instance.SkipLevelGameUIWithDiamonds(CurrentDiamondsValue);
         }
         else
         {
-            Singleton<GUIManager>.Instance.ContinueGameUIWithDiamonds(m_CurrentDiamondsValue);
+            Singleton<GUIManager>.Instance.ContinueGameUIWithDiamonds(CurrentDiamondsValue);
         }
 
-        m_DiamondsMultiplier++;
+        DiamondsMultiplier++;
     }
 
     private void enableButton(bool i_Show)
