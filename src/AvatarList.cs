@@ -1,6 +1,6 @@
 using UnityEngine;
 
-[CreateAssetMenuAttribute(menuName = "ScriptableObjects/Create AvatarList")]
+[CreateAssetMenu(menuName = "ScriptableObjects/Create AvatarList")]
 public class AvatarList : ScriptableObject
 {
     public Sprite[] AvatarImages;

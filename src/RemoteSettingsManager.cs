@@ -129,7 +129,7 @@ public class RemoteSettingsManager : Singleton<RemoteSettingsManager> {
     /// Reapplying on every scene load means a reloaded GameManager gets the remote values again,
     /// not just on fetch.
     /// </summary>
-    private void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)
+    private void SceneManager_sceneLoaded(Scene i_Scene, LoadSceneMode i_LoadSceneMode)
     {
         RemoteSettingsUpdated();
     }
