@@ -695,12 +695,10 @@ public class DataManager : Singleton<DataManager>
 
     public string GetString(eDataTypeString i_eDataType, string i_Default = "")
     {
+        if (!m_DataString.TryGetValue(i_eDataType, out m_StringValue))
         {
-            if (!m_DataString.TryGetValue(i_eDataType, out m_StringValue))
-            {
-                Debug.LogError(string.Format("Can't get {0} data. Please check your code!!!", i_eDataType));
-                m_StringValue = i_Default;
-            }
+            Debug.LogError(string.Format("Can't get {0} data. Please check your code!!!", i_eDataType));
+            m_StringValue = i_Default;
         }
 
         if (m_StringValue == string.Empty && i_Default != string.Empty)
